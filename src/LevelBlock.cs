@@ -122,3 +122,8 @@ public class LevelBlockData
     public BlockData[] blocksData;
     public Vector3 cherryPos, doorPos, entry1, entry2, entry3, exit1, exit2, exit3;
 }
+[System.Serializable]
+public class LevelBLocksDataList
+{
+    public System.Collections.Generic.List<LevelBlockData> levelBlocksData;
+}

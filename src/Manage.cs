@@ -56,7 +56,7 @@ public class Manage : MonoBehaviour
     public static bool wasInGameplay;
 
     public static string currentLevel = "Circle";
-    public static string lastPlayedLevel = "Circle";
+    public static string lastPlayedLevel = "Gameplay";
 
     void Awake()
     {
@@ -260,6 +260,7 @@ public class Manage : MonoBehaviour
             ScoreManager.Instance.SaveHighScore();
 
             wasInGameplay = true;
+            BonusCurrency.isNeedToShow = true;
             GlobalData.isInTutorial = false;
             Stat.SetGamePlayCounts();
 

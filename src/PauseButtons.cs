@@ -55,7 +55,8 @@ public class PauseButtons : MonoBehaviour
 
     public void ToggleAudio()
     {
-        bool isSound = SoundManager.Instance.ToggleSound();
+        bool isSound = SoundManager.Instance.ToggleSound(SoundManager.isSound);
+        SoundManager.Instance.CheckSound();
         soundOnButton.gameObject.SetActive(isSound);
         soundOffButton.gameObject.SetActive(!isSound);
 

@@ -67,7 +67,7 @@ public class SingleBlock : MonoBehaviour
     void Start()
     {
         platform = transform.Find("Platform").GetComponent<Platform>();
-        platform.ColorIt(isDoor);
+        platform.ColorIt(isDoor, LevelBlock.DoorColor);
         sideBlocks = transform.Find("SideBlocks").GetComponent<SideBlocks>();
         sideBlocks.CanWrap(canWrap);
         initPos = platform.transform.localPosition;
