@@ -110,6 +110,7 @@ public class PlayerController : MonoBehaviour {
 	/// </summary>
 	void RevivePlayer () {
 		isDead = false;
+		rb2d.velocity = Vector2.zero;
 		int a = Random.Range (1, 3);
 		if (a == 1) {
 			currSpeedX = speedX * -1;

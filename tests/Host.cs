@@ -82,4 +82,55 @@ static class Host
     }
 
     public static PlayerController Player => PlayerController.Instance;
+
+    /// <summary>The row above the player's lane.</summary>
+    public static SingleBlock RowAbove()
+    {
+        Vector3 p = Player.transform.position;
+        return EngineHost.FindAll<SingleBlock>().FirstOrDefault(b => b.gameObject.activeInHierarchy && Math.Abs(b.transform.position.y - p.y - 1) < 0.5f);
+    }
+
+    /// <summary>Whether the player stands under the gap of the row above, with room to pass.</summary>
+    public static bool UnderGap()
+    {
+        SingleBlock row = RowAbove();
+        if (row == null)
+        {
+            return false;
+        }
+        float left = row.platform.left.position.x, right = row.platform.right.position.x;
+        return Math.Abs(Player.transform.position.x - (left + right) / 2) < Math.Abs(right - left) / 2 - (row.isFist ? 0.85f : 0.45f);
+    }
+
+    /// <summary>Plays as a player would: a tap whenever the player is under a gap, until the
+    /// score is reached or the time runs out.</summary>
+    public static void ClimbTo(int score, float seconds = 30)
+    {
+        for (int f = 0; f < seconds * 60 && ScoreManager.score < score && !Player.isDead; f++)
+        {
+            if (UnderGap())
+            {
+                EngineHost.Tap(new Vector2(360, 300));
+            }
+            EngineHost.Step();
+        }
+    }
+
+    /// <summary>Runs frames until the condition holds (at most that long).</summary>
+    public static void Until(Func<bool> condition, float seconds = 10)
+    {
+        for (int f = 0; f < seconds * 60 && !condition(); f++)
+        {
+            EngineHost.Step();
+        }
+        Assert.True(condition());
+    }
+
+    /// <summary>A game that ends by a climb into a solid part of the platform above.</summary>
+    public static void Die()
+    {
+        Until(() => !UnderGap() && Math.Abs(Player.transform.position.x) < 2);
+        Run("tap", "wait 0.3");
+        Assert.True(Player.isDead);
+    }
 }
