@@ -18,17 +18,18 @@ static class Host
     static System.Collections.Generic.Dictionary<FieldInfo, object> statics;
 
     /// <summary>A first launch on an empty data folder.</summary>
-    public static void Launch()
+    public static void Launch(SystemLanguage language = SystemLanguage.English)
     {
         Data = Path.Combine(Path.GetTempPath(), "game-tests", Guid.NewGuid().ToString("N"));
-        Relaunch();
+        Relaunch(() => EngineHost.SystemLanguage = language);
     }
 
-    /// <summary>A later launch on the same data folder.</summary>
-    public static void Relaunch()
+    /// <summary>A later launch on the same data folder; settings are made before the menu loads.</summary>
+    public static void Relaunch(System.Action settings = null)
     {
         Program.Launch(Data);
         EngineHost.Echo = false;
+        settings?.Invoke();
         if (statics == null)
         {
             statics = typeof(Manage).Assembly.GetTypes()
@@ -54,7 +55,9 @@ static class Host
     {
         foreach (string line in lines)
         {
+            int printed = EngineHost.Output.Count;
             Program.Run(line);
+            Assert.DoesNotContain(EngineHost.Output.Skip(printed), l => l.StartsWith("no ") || l.StartsWith("unknown command"));
         }
     }
 
