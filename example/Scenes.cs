@@ -332,7 +332,7 @@ public static class Scenes
     /// pieces, a fist and two shadows, then the TutoCollide hint), its SideBlocks walls in the lane
     /// above and its side Box; with a cherry, a door and three teleporters with their exits.
     /// </summary>
-    static LevelBlock Section(string name, float y, GameObject spike, int rows, int doorRow)
+    public static LevelBlock Section(string name, float y, GameObject spike, int rows, int doorRow)
     {
         GameObject go = New(name, null, 0, y);
         LevelBlock block = go.AddComponent<LevelBlock>();
@@ -387,13 +387,7 @@ public static class Scenes
     {
         GameObject row = New("Row" + index, section, 0, -3.85f + 2 * index);
         SingleBlock block = row.AddComponent<SingleBlock>();
-        GameObject platformObject = New("Platform", row);
-        Platform platform = platformObject.AddComponent<Platform>();
-        platform.left = Half("Left", platformObject.transform, -1);
-        platform.right = Half("Right", platformObject.transform, 1);
-        GameObject hint = Piece("TutoCollide", platformObject.transform, 0, -1, 0.2f, 0.6f, "TutoCollide");
-        hint.SetActive(false);
-        platform.spike = spike;
+        Platform platform = NewPlatform(row.transform, 0, spike);
 
         GameObject sides = New("SideBlocks", row.transform, 0, 1);
         SideBlocks walls = sides.AddComponent<SideBlocks>();
@@ -410,6 +404,19 @@ public static class Scenes
         block.sideBlocks = walls;
         Set(block, "canWrap", true);
         return block;
+    }
+
+    /// <summary>A platform with a gap of 2: its two halves, then the TutoCollide hint below the
+    /// gap (inactive).</summary>
+    public static Platform NewPlatform(Transform parent, float y, GameObject spike)
+    {
+        GameObject go = New("Platform", parent, 0, y);
+        Platform platform = go.AddComponent<Platform>();
+        platform.left = Half("Left", go.transform, -1);
+        platform.right = Half("Right", go.transform, 1);
+        Piece("TutoCollide", go.transform, 0, -1, 0.2f, 0.6f, "TutoCollide").SetActive(false);
+        platform.spike = spike;
+        return platform;
     }
 
     /// <summary>A platform half at the gap's edge: edge pieces outward from it, a fist piece

@@ -70,6 +70,7 @@ public class LevelManager : MonoBehaviour {
 
         // Overrides the serialized value, so the inspector setting has no effect once Start runs.
         levelBlocksNum = 7;
+        PositionLevelBlocks();
 
         // The door starts one row above the player, on the right side.
         if (door) { door.transform.localPosition = new Vector3(2.5f, positions[nextPos].localPosition.y, 0f); }

@@ -102,24 +102,23 @@ public class Platform : MonoBehaviour
 
     public void RemoveSpikes()
     {
-        // Each child is handed back to the pooler, so this method relies on the pooler not
-        // reparenting or removing children while the loop is indexing them.
-        for (int i = 0; i < left.GetChild(0).childCount; i++)
+        // Each child is handed back to the pooler, which unparents it, so the loops count down.
+        for (int i = left.GetChild(0).childCount - 1; i >= 0; i--)
         {
             SpikePooler.Instance.DestroyObjectPool(left.GetChild(0).GetChild(i).gameObject);
         }
 
-        for (int i = 0; i < left.GetChild(1).childCount; i++)
+        for (int i = left.GetChild(1).childCount - 1; i >= 0; i--)
         {
             SpikePooler.Instance.DestroyObjectPool(left.GetChild(1).GetChild(i).gameObject);
         }
 
-        for (int i = 0; i < right.GetChild(0).childCount; i++)
+        for (int i = right.GetChild(0).childCount - 1; i >= 0; i--)
         {
             SpikePooler.Instance.DestroyObjectPool(right.GetChild(0).GetChild(i).gameObject);
         }
 
-        for (int i = 0; i < right.GetChild(1).childCount; i++)
+        for (int i = right.GetChild(1).childCount - 1; i >= 0; i--)
         {
             SpikePooler.Instance.DestroyObjectPool(right.GetChild(1).GetChild(i).gameObject);
         }
