@@ -87,7 +87,7 @@ public static class Scenes
     }
 
     /// <summary>Sets a field, private [SerializeField] ones included.</summary>
-    static void Set(object target, string field, object value)
+    public static void Set(object target, string field, object value)
     {
         target.GetType().GetField(field, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic).SetValue(target, value);
     }

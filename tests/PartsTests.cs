@@ -1,6 +1,5 @@
 using System;
 using System.Linq;
-using System.Reflection;
 using UnityEngine;
 using UnityEngine.UI;
 using Xunit;
@@ -8,11 +7,6 @@ using Xunit;
 /// <summary>The older level code and the smaller parts with public calls.</summary>
 public class PartsTests
 {
-    static void Set(object target, string field, object value)
-    {
-        target.GetType().GetField(field, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic).SetValue(target, value);
-    }
-
     /// <summary>Children with a sprite each, under a new object at x and at height 500.</summary>
     static Transform[] Children(string name, float x)
     {
@@ -34,9 +28,9 @@ public class PartsTests
         Host.Play();
         LevelBlock one = Scenes.Section("Old1", 1000, null, 8, Scenes.DoorRow), two = Scenes.Section("Old2", 1009.485f, null, 8, Scenes.DoorRow);
         var manager = new GameObject("OldManager").AddComponent<InfiniteLevelManager>();
-        Set(manager, "levelBlock1", one.transform);
-        Set(manager, "levelBlock2", two.transform);
-        Set(manager, "player", Host.Player);
+        Scenes.Set(manager, "levelBlock1", one.transform);
+        Scenes.Set(manager, "levelBlock2", two.transform);
+        Scenes.Set(manager, "player", Host.Player);
         manager.bg = new GameObject("OldBackground").AddComponent<SpriteRenderer>();
         manager.topbar = new GameObject("TopBar").AddComponent<Image>();
         manager.bottombar = new GameObject("BottomBar").AddComponent<Image>();
@@ -113,7 +107,7 @@ public class PartsTests
         }
         Assert.Equal(round.currentPos, Array.IndexOf(positions, positions.First(p => round.GetCurrentPostion() == p.position)));
         round.currentPos = 6;
-        Set(round, "nextPos", 7);
+        Scenes.Set(round, "nextPos", 7);
         round.MovePlayerToUpperLayer();
         Assert.Equal(positions[0].position, round.GetNextPostion());
     }
