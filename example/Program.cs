@@ -9,8 +9,10 @@ using UnityEngine;
 /// The start: sets the screen, data folder and random seed, registers the scenes, loads "Menu",
 /// then runs the commands read from standard input, one a line.
 /// Settings: --data DIR (GAME_DATA), --seed N (GAME_SEED), --www-map HOST=127.0.0.1:PORT
-/// (GAME_WWW_MAP), and --more-games-server to serve the more-games list from stubs/ and map
-/// APIUrl's host to it.
+/// (GAME_WWW_MAP), --more-games-server to serve the more-games list from stubs/ and map
+/// APIUrl's host to it, and the stand-ins' answers: --no-video (GAME_NO_VIDEO), --video-stopped
+/// (GAME_VIDEO_STOPPED), --sign-in-fails (GAME_SIGN_IN_FAILS), --share-cancelled
+/// (GAME_SHARE_CANCELLED), --share-error MESSAGE (GAME_SHARE_ERROR), --language NAME (GAME_LANGUAGE).
 /// </summary>
 public static class Program
 {
@@ -28,6 +30,12 @@ public static class Program
             EngineHost.HostMap[new Uri(APIUrl.MORE_GAMES_URL).Host] = server.Address;
             EngineHost.Print("more-games server on " + server.Address);
         }
+        GoogleFadPlugin.AdNetwork.VideoAvailable = !Flag(args, "--no-video", "GAME_NO_VIDEO");
+        GoogleFadPlugin.AdNetwork.VideoWatched = !Flag(args, "--video-stopped", "GAME_VIDEO_STOPPED");
+        GooglePlayGames.PlayGamesPlatform.SignInFails = Flag(args, "--sign-in-fails", "GAME_SIGN_IN_FAILS");
+        Facebook.Unity.FB.AnswerCancelled = Flag(args, "--share-cancelled", "GAME_SHARE_CANCELLED");
+        Facebook.Unity.FB.AnswerError = Setting(args, "--share-error", "GAME_SHARE_ERROR");
+        EngineHost.SystemLanguage = (SystemLanguage)Enum.Parse(typeof(SystemLanguage), Setting(args, "--language", "GAME_LANGUAGE") ?? "English", true);
         Application.LoadLevel("Menu");
         EngineHost.Step();
         string line;
@@ -47,6 +55,13 @@ public static class Program
     {
         int i = Array.IndexOf(args, flag);
         return i >= 0 && i + 1 < args.Length ? args[i + 1] : Environment.GetEnvironmentVariable(variable);
+    }
+
+    /// <summary>A flag given on the command line, or its variable set to anything but empty or 0.</summary>
+    static bool Flag(string[] args, string flag, string variable)
+    {
+        string value = Environment.GetEnvironmentVariable(variable);
+        return args.Contains(flag) || (!string.IsNullOrEmpty(value) && value != "0");
     }
 
     /// <summary>A fresh engine with the host's settings and the scenes registered.</summary>
@@ -92,6 +107,10 @@ public static class Program
             case "pref":
                 EngineHost.Print(arg + " = " + (EngineHost.PrefValue(arg) ?? "(none)"));
                 break;
+            case "position":
+                GameObject placed = EngineHost.Find(arg);
+                EngineHost.Print(arg + " position: " + (placed == null ? "(no active object)" : ((Vector2)placed.transform.position).ToString()));
+                break;
             case "scene":
                 EngineHost.Print("scene: " + EngineHost.LoadedScene);
                 break;
@@ -110,7 +129,8 @@ public static class Program
     /// <summary>
     /// As a UI button's onClick: a public method of a component on the active object; arguments
     /// are converted to the parameters' types (an Action&lt;bool&gt; parameter gets a callback that
-    /// prints its answer); an IEnumerator method is started as a coroutine on that component.
+    /// prints its answer); an IEnumerator method is started as a coroutine on that component, and
+    /// any other returned value is printed.
     /// </summary>
     static void Click(string objectName, string methodName, string[] args)
     {
@@ -135,9 +155,14 @@ public static class Program
                 }
                 try
                 {
-                    if (method.Invoke(method.IsStatic ? null : target, values) is IEnumerator routine)
+                    object returned = method.Invoke(method.IsStatic ? null : target, values);
+                    if (returned is IEnumerator routine)
                     {
                         target.StartCoroutine(routine);
+                    }
+                    else if (method.ReturnType != typeof(void))
+                    {
+                        EngineHost.Print(methodName + " returned " + (returned ?? "null"));
                     }
                 }
                 catch (TargetInvocationException e)
