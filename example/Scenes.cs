@@ -346,13 +346,13 @@ public static class Scenes
         block.smashParticle = New("Smash", go).AddComponent<ParticleSystem>();
         block.entry1 = Teleporter(go.transform, 1, 2, 100, -2, 100);
         block.entry2 = Teleporter(go.transform, 2, 2, 100, -2, 100);
+        block.cherry = Round("Cherry", go.transform, 1.5f, -0.85f, "Cherry").transform;
+        block.door = Round("Door", go.transform, 10, -0.85f, "Door").transform;
         if (rows < 8)
         {
             return block;
         }
         block.entry3 = Teleporter(go.transform, 3, 2, 100, -2, 100);
-        block.cherry = Round("Cherry", go.transform, 1.5f, -0.85f, "Cherry").transform;
-        block.door = Round("Door", go.transform, 10, -0.85f, "Door").transform;
         return block;
     }
 
@@ -366,11 +366,13 @@ public static class Scenes
     /// <summary>
     /// The block put in the extra 4-unit gap: a gap in its first row, its second row closed, and a
     /// teleporter at each edge of its first lane to the same edge one lane up, so the player turns
-    /// back, as the section above it is mirrored the other way.
+    /// back, as the section above it is mirrored the other way. Its cherry stands off screen,
+    /// beside its door.
     /// </summary>
     static LevelBlock TempBlock(GameObject spike)
     {
         LevelBlock temp = Section("TempBlock", -100, spike, 2, -1);
+        temp.cherry.localPosition = temp.door.localPosition;
         temp.singleBlocks[0].transform.Find("Platform").localPosition = new Vector3(-0.8f, 0, 0);
         Transform closed = temp.singleBlocks[1].transform.Find("Platform");
         closed.GetChild(0).localPosition = Vector3.zero;

@@ -104,7 +104,8 @@ public class BonusCurrency : MonoBehaviour
     }
 
     /// <summary>
-    /// The first bonus gives 80 "vc" and sets the flag so later bonuses give 25.
+    /// The first bonus gives 80 "vc" and sets the flag so later bonuses give 25; the next daily
+    /// offer comes 6 hours after the claim.
     /// </summary>
     public void ShowCelebration()
     {
@@ -129,6 +130,7 @@ public class BonusCurrency : MonoBehaviour
         successParticle.Play();
         SoundManager.Instance.PlaySound(SoundManager.Instance.bonusPoint);
         isNeedToShow = false;
+        SaveCurrentTime(DAILY_OFFER_TIME);
     }
 
     public void ShowCelebration(int amount)
@@ -146,6 +148,35 @@ public class BonusCurrency : MonoBehaviour
     public void SetStatus(bool done, string key)
     {
         PlayerPrefs.SetInt(key, done ? 1 : 0);
+    }
+
+    /// <summary>
+    /// The like button: opens the game's Facebook link (the app link SocialService shares) and
+    /// records the like.
+    /// </summary>
+    public void LikeOnFacebook()
+    {
+        Application.OpenURL("https://fb.me/APP_LINK_ID");
+        SetDone(FB_LIKED);
+    }
+
+    public void ShareOnFacebook()
+    {
+        SocialService.ShareOnFacebook(done => { if (done) { SetDone(FB_SHARED); } });
+    }
+
+    public void InviteOnFacebook()
+    {
+        SocialService.InviteOnFacebook(done => { if (done) { SetDone(FB_INVITED); } });
+    }
+
+    /// <summary>
+    /// Records a done action and dims its button at once.
+    /// </summary>
+    void SetDone(string key)
+    {
+        SetStatus(true, key);
+        CheckFBStatus();
     }
 
     public void CheckFBStatus()

@@ -132,6 +132,7 @@ public class InfinteLevelManagerV2 : MonoBehaviour
         Camera.main.transform.position = new Vector3(0, 0, -10);
         levelBlock1.GetComponent<LevelBlock>().Reset();
         levelBlock2.GetComponent<LevelBlock>().Reset();
+        tempBlock.Reset();
         int a = player.isMirror ? -1 : 1;
         levelBlock1.transform.localScale = new Vector3(1 * a, 1, 1);
         levelBlock2.transform.localScale = new Vector3(1 * a, 1, 1);

@@ -69,6 +69,10 @@ public class Manage : MonoBehaviour
     void Start()
     {
         DoReset();
+        // The screen after a run shows its score, the best score and the cherries.
+        if (scoreText) { scoreText.text = ScoreManager.score.ToString(); }
+        if (highscoreText) { highscoreText.text = PlayerPrefs.GetInt("key_hs").ToString(); }
+        if (cherryScoreText) { cherryScoreText.text = ScoreManager.cherryScore.ToString(); }
 
         if (PlayerPurchaseManager.Instance)
         {
@@ -129,8 +133,7 @@ public class Manage : MonoBehaviour
 
     public void DoIncentiveBonus()
     {
-        IStore.Give("vc",25);
-        BonusCurrency.Instance.ShowCelebration();
+        BonusCurrency.Instance.ShowCelebration(25);
     }
 
     public void DoRevive()

@@ -9,12 +9,13 @@ public class PurchasePage : MonoBehaviour
     public static List<GameObject> players = new List<GameObject>();
 
     /// <summary>
-    /// Shows whether each entry is owned and marks the selected one.
+    /// Shows whether each entry is owned and marks the selected one (the first character while
+    /// none is saved).
     /// </summary>
     void Start()
     {
         players.Clear();
-        string selected = PlayerPrefs.GetString(PlayerPurchaseManager.KEY_PLAYER);
+        string selected = PlayerPrefs.GetString(PlayerPurchaseManager.KEY_PLAYER, "char0");
         foreach (PlayerInfo p in GetComponentsInChildren<PlayerInfo>(true))
         {
             players.Add(p.gameObject);

@@ -58,9 +58,13 @@ public class GameplayTests
         PlayerPrefs.SetInt("key_hs", 10);
         Host.Play();
         ScoreManager.score = score;
+        ScoreManager.cherryScore = 2;
         Manage.Instance.DoGameOver();
         Assert.Equal(best, PlayerPrefs.GetInt("key_hs"));
         Assert.Equal(score, ScoreManager.GetLastScore());
+        Host.Run("wait 0.5", "click Notification ClosePopUp", "wait 0.7");
+        Assert.Equal("Gameover", EngineHost.LoadedScene);
+        Assert.Equal(new[] { score.ToString(), best.ToString(), "2" }, new[] { "Score", "HighScore", "CherryScore" }.Select(Host.Text));
     }
 
     [Fact]
@@ -112,10 +116,13 @@ public class GameplayTests
     public void AWatchedVideoRevivesOnFreshSectionsOnce()
     {
         Host.Launch();
+        EngineHost.SetSeed(3);
         Host.Play();
-        Host.ClimbTo(3);
+        Host.ClimbTo(25);
         Host.Run("wait 0.2");
         Host.Die();
+        float extraGap = Section("TempBlock").transform.position.y;
+        Assert.True(extraGap > 0);
         Host.Run("wait 1.5", "click Notification Submit", "wait 0.5");
         Assert.Equal(0, Time.timeScale);
         Assert.True(Host.Active("PausePanel"));
@@ -123,7 +130,8 @@ public class GameplayTests
         Assert.False(Host.Player.isDead);
         Assert.Equal(Scenes.FirstLane, Host.Player.transform.position.y, 3);
         Assert.Equal(0, Section("LevelBlock1").transform.position.y);
-        Host.ClimbTo(4);
+        Host.ClimbTo(62);
+        Assert.True(Host.Player.transform.position.y > extraGap + 4);
         Host.Run("wait 0.2");
         Host.Die();
         Host.Run("wait 1.5");

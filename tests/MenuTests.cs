@@ -24,6 +24,7 @@ public class MenuTests
         Assert.Equal(new Color(char0.levelColor.r, char0.levelColor.g, char0.levelColor.b, 1), Manage.levelColor);
         Assert.Same(char0.itemImage.GetComponent<Image>().sprite, Manage.currSprite);
         Assert.False(char0.lockedItemImage.activeSelf);
+        Assert.Same(char0.selectedSprite, char0.bg.sprite);
         Assert.True(Host.Get<PlayerInfo>("char1").lockedItemImage.activeSelf);
         Assert.False(Host.Active("FreeButton") || Host.Active("WatchAdButton") || Host.Active("UnlockCharacterButton"));
         Assert.True(File.Exists(Path.Combine(Host.Data, "_MoreGames", "games.json")));
@@ -123,12 +124,13 @@ public class MenuTests
         Assert.Equal(80, IStore.GetBalance("vc"));
         Assert.True(Host.Active("SuccessButton80") && !Host.Active("FreeButton"));
         Assert.True(SoundManager.Instance.bonusPoint.isPlaying);
+        Assert.False(BonusCurrency.CheckToShowDailyOffer());
 
         AdNetwork.VideoAvailable = true;
         BonusCurrency.Instance.ShowIncentiveIcons();
         Assert.True(Host.Active("WatchAdButton") && !Host.Active("FreeButton"));
         Host.Run("click Services ShowVideoAd INCENTIVE_BONUS");
-        Assert.True(IStore.GetBalance("vc") > 80);
+        Assert.Equal(105, IStore.GetBalance("vc"));
         Assert.True(Host.Active("SuccessButton") && !Host.Active("WatchAdButton"));
         AdNetwork.VideoWatched = false;
         Host.Run("click Services ShowVideoAd INCENTIVE_BONUS", "wait 0.5");
@@ -139,6 +141,10 @@ public class MenuTests
         PlayerPrefs.SetString(BonusCurrency.DAILY_OFFER_TIME, string.Join("_", earlier.Year, earlier.Month, earlier.Day, earlier.Hour, earlier.Minute, earlier.Second));
         BonusCurrency.Instance.ShowIncentiveIcons();
         Assert.True(Host.Active("FreeButton") && !Host.Active("WatchAdButton"));
+        Host.Run("click BonusCurrency ShowCelebration");
+        Assert.Equal(130, IStore.GetBalance("vc"));
+        BonusCurrency.Instance.ShowIncentiveIcons();
+        Assert.True(Host.Active("WatchAdButton") && !Host.Active("FreeButton"));
     }
 
     [Fact]
@@ -158,24 +164,25 @@ public class MenuTests
     }
 
     [Fact]
-    public void SharesAndInvitesAnswerThroughTheirCallbacksAndDoneOnesAreDimmed()
+    public void LikeShareAndInviteAreRecordedWhenDoneAndTheirButtonsDimmed()
     {
         Host.Launch();
+        Func<string, float> alpha = button => EngineHost.Find(button, false).transform.Find("Image").GetComponent<Image>().color.a;
         Host.Run("click Services ShareOnFacebook");
         Assert.Contains("ShareOnFacebook answered True", EngineHost.Output);
-        bool? answer = null;
         FB.AnswerCancelled = true;
-        SocialService.InviteOnFacebook(done => answer = done);
-        Assert.False(answer);
+        Host.Run("click BonusCurrency InviteOnFacebook");
         FB.AnswerCancelled = false;
         FB.AnswerError = "refused";
-        SocialService.ShareOnFacebook(done => answer = done);
-        Assert.False(answer);
+        Host.Run("click BonusCurrency ShareOnFacebook");
         Assert.Equal(3, FB.Shared.Count);
-        BonusCurrency.Instance.SetStatus(true, BonusCurrency.FB_SHARED);
-        BonusCurrency.Instance.CheckFBStatus();
-        Assert.Equal(100 / 255f, EngineHost.Find("ShareButton", false).transform.Find("Image").GetComponent<Image>().color.a, 3);
-        Assert.Equal(1, EngineHost.Find("LikeButton", false).transform.Find("Image").GetComponent<Image>().color.a);
+        Assert.False(BonusCurrency.IsAlreadyDone(BonusCurrency.FB_INVITED) || BonusCurrency.IsAlreadyDone(BonusCurrency.FB_SHARED));
+        Assert.Equal(1, alpha("ShareButton"));
+        FB.AnswerError = null;
+        Host.Run("click BonusCurrency ShareOnFacebook", "click BonusCurrency LikeOnFacebook");
+        Assert.True(BonusCurrency.IsAlreadyDone(BonusCurrency.FB_SHARED) && BonusCurrency.IsAlreadyDone(BonusCurrency.FB_LIKED));
+        Assert.Equal(new[] { 100 / 255f, 100 / 255f, 1 }, new[] { "ShareButton", "LikeButton", "InviteButton" }.Select(alpha));
+        Assert.Equal("https://fb.me/APP_LINK_ID", EngineHost.OpenedUrls.Single());
         Host.Run("click Services Share Title Message", "wait 0.1");
         Assert.Equal(new[] { "Title | Message | 720x1280" }, Services.API.ShareAPI.Shared);
     }
