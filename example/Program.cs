@@ -109,7 +109,7 @@ public static class Program
                 break;
             case "position":
                 GameObject placed = EngineHost.Find(arg);
-                EngineHost.Print(arg + " position: " + (placed == null ? "(no active object)" : ((Vector2)placed.transform.position).ToString()));
+                EngineHost.Print(arg + " position: " + (placed == null ? "(no active object)" : ((Vector2)placed.transform.position) + " angle " + placed.transform.eulerAngles.z.ToString("0.#", CultureInfo.InvariantCulture)));
                 break;
             case "scene":
                 EngineHost.Print("scene: " + EngineHost.LoadedScene);

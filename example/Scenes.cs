@@ -18,7 +18,8 @@ public static class Scenes
 
     static readonly Sprite Blank = new Sprite("blank");
 
-    /// <summary>Registers every scene; build indices follow Navigation.LEVEL, then Menu and Gameover.</summary>
+    /// <summary>Registers every scene; build indices follow Navigation.LEVEL, then Menu and
+    /// Gameover, then the two scenes of the older level code.</summary>
     public static void Register()
     {
         EngineHost.RegisterScene("Gameplay", Gameplay);
@@ -28,6 +29,8 @@ public static class Scenes
         EngineHost.RegisterScene("More", More);
         EngineHost.RegisterScene("Menu", Menu);
         EngineHost.RegisterScene("Gameover", Menu);
+        EngineHost.RegisterScene("Round", RoundScene);
+        EngineHost.RegisterScene("Endless", Endless);
     }
 
     #region Helpers
@@ -143,6 +146,7 @@ public static class Scenes
         }
         n.UIParentProgressBar = New("ProgressBar", n.canvas, false);
         n.UIProgressBarLoading = New("ProgressBarLoading", n.UIParentProgressBar);
+        n.UIProgressBarLoading.AddComponent<Loading>();
         n.UIProgressBarLoadingText = NewText("ProgressBarText", n.UIParentProgressBar);
         n.UIProgressBarPanel = NewImage("ProgressBarPanel", n.UIParentProgressBar);
     }
@@ -224,6 +228,7 @@ public static class Scenes
         bonus.characterImage = NewImage("CharacterImage", bonus.characterUnlockSuccess);
         bonus.characterUnclockSuccesParticle = New("UnlockParticle", bonus.characterUnlockSuccess).AddComponent<ParticleSystem>();
 
+        New("FPSHandler").AddComponent<FPSHandler>();
         Manage manage = New("Manage").AddComponent<Manage>();
         manage.statusLayer = New("StatusLayer");
         manage.levelLayer = New("LevelLayer");
@@ -260,6 +265,36 @@ public static class Scenes
     /// the extra gap block, score, pause panel and spike pool.</summary>
     static void Gameplay()
     {
+        PlayerController controller = Stage();
+
+        PlayerTrail trail = New("PlayerTrail").AddComponent<PlayerTrail>();
+        trail.trailPrefab = New("TrailPart", null, 0, 0, false);
+        NewSprite(trail.trailPrefab);
+        trail.player = controller.gameObject;
+
+        GameObject spike = New("Spike", null, 0, 0, false);
+        spike.transform.localScale = new Vector3(0.1f, 0.1f, 1);
+        NewSprite(spike);
+        New("SpikePooler").AddComponent<SpikePooler>().spike = spike;
+
+        InfinteLevelManagerV2 levels = New("LevelManager").AddComponent<InfinteLevelManagerV2>();
+        Transform level1 = Section("LevelBlock1", 0, spike, 8, DoorRow).transform;
+        Transform level2 = Section("LevelBlock2", 16, spike, 8, DoorRow).transform;
+        levels.levelBlocks = new[] { level1, level2 };
+        levels.player = controller;
+        Set(levels, "levelBlock1", level1);
+        Set(levels, "levelBlock2", level2);
+        Set(levels, "tutoBlock1", Tutorial("TutoBlock1", 0, spike, new[] { 0f, -1f, 1f, -1.3f, 0.6f, -0.4f, 1.3f, -0.8f }).transform);
+        Set(levels, "tutoBlock2", Tutorial("TutoBlock2", 16, spike, new[] { 0.9f, -1f, 0.2f, 1.2f, -1.2f, 0.4f, -0.6f, 1f }).transform);
+        Set(levels, "tempBlock", TempBlock(spike));
+        Set(levels, "enableRandomLevel", true);
+        Status();
+    }
+
+    /// <summary>The start of each play scene: the services, the camera following the player, and
+    /// the player with its explosion, which hides itself once it has played.</summary>
+    static PlayerController Stage()
+    {
         Services();
         Navigation();
         GameObject cameraParent = New("CameraParent");
@@ -278,32 +313,17 @@ public static class Scenes
         controller.sprite = player.transform.GetChild(0).GetComponent<SpriteRenderer>();
         controller.snakeSprite = controller.sprite;
         controller.explosionParticle = New("Explosion", null, 0, 0, false);
-        controller.explosionParticle.AddComponent<ParticleSystem>();
+        controller.explosionParticle.AddComponent<ParticleSystem>().duration = 1;
+        controller.explosionParticle.AddComponent<PSAutoDisable>();
         controller.cameraParent = cameraParent;
         camera.AddComponent<CameraFollow>().player = player.transform;
+        return controller;
+    }
 
-        PlayerTrail trail = New("PlayerTrail").AddComponent<PlayerTrail>();
-        trail.trailPrefab = New("TrailPart", null, 0, 0, false);
-        NewSprite(trail.trailPrefab);
-        trail.player = player;
-
-        GameObject spike = New("Spike", null, 0, 0, false);
-        spike.transform.localScale = new Vector3(0.1f, 0.1f, 1);
-        NewSprite(spike);
-        New("SpikePooler").AddComponent<SpikePooler>().spike = spike;
-
-        InfinteLevelManagerV2 levels = New("LevelManager").AddComponent<InfinteLevelManagerV2>();
-        Transform level1 = Section("LevelBlock1", 0, spike, 8, DoorRow).transform;
-        Transform level2 = Section("LevelBlock2", 16, spike, 8, DoorRow).transform;
-        levels.levelBlocks = new[] { level1, level2 };
-        levels.player = controller;
-        Set(levels, "levelBlock1", level1);
-        Set(levels, "levelBlock2", level2);
-        Set(levels, "tutoBlock1", Tutorial("TutoBlock1", 0, spike, new[] { 0f, -1f, 1f, -1.3f, 0.6f, -0.4f, 1.3f, -0.8f }).transform);
-        Set(levels, "tutoBlock2", Tutorial("TutoBlock2", 16, spike, new[] { 0.9f, -1f, 0.2f, 1.2f, -1.2f, 0.4f, -0.6f, 1f }).transform);
-        Set(levels, "tempBlock", TempBlock(spike));
-        Set(levels, "enableRandomLevel", true);
-
+    /// <summary>The end of each play scene: Manage with its pause panel, the score and the
+    /// tutorial hints.</summary>
+    static void Status()
+    {
         Manage manage = New("Manage").AddComponent<Manage>();
         manage.statusLayer = New("StatusLayer");
         manage.bgs = new[] { Blank, new Sprite("background2"), new Sprite("background3") };
@@ -499,6 +519,91 @@ public static class Scenes
         more.parent = New("Games");
         more.cell = New("GameCell", null, 0, 0, false);
         more.cell.AddComponent<GamesCell>().image = more.cell.AddComponent<RawImage>();
+    }
+
+    #endregion
+
+    #region Older level code
+
+    /// <summary>
+    /// The round of the older LevelManager: eight platforms (row 0 is never laid out), a place
+    /// for the player in each row, two borders of eight wall segments, a door and a cherry, all
+    /// under one root. The rows start 2.1 apart, so the layout sets them 1.5 apart, with room for
+    /// the player between them. Beside it the snake (a head and the part behind it) and the touch
+    /// axes (a vertical rectangle on the left half of the screen, a horizontal one on the right),
+    /// which no scene of the game holds.
+    /// </summary>
+    static void RoundScene()
+    {
+        PlayerController controller = Stage();
+        GameObject root = New("Round");
+        LevelManager round = New("LevelManager").AddComponent<LevelManager>();
+        round.player = controller.gameObject;
+        round.levelBlocksRoot1 = New("Rows", root).transform;
+        round.levelBlocks1 = new Transform[8];
+        for (int i = 0; i < 8; i++)
+        {
+            round.levelBlocks1[i] = NewPlatform(round.levelBlocksRoot1, 2.1f * i - 6.6f, null).transform;
+            round.levelBlocks1[i].name = "Row" + i;
+        }
+        round.positions = Column("Positions", root.transform, 0, false);
+        round.levelBlocksRoot2 = New("Walls", root).transform;
+        round.leftBorder = Column("LeftBorder", round.levelBlocksRoot2, -2, true)[0].parent;
+        round.rightBorder = Column("RightBorder", round.levelBlocksRoot2, 2, true)[0].parent;
+        round.door = Round("Door", root.transform, 0, 0, "Door").transform;
+        round.cherry = Round("Cherry", root.transform, 0, 0, "Cherry");
+
+        GameObject head = New("SnakeHead"), body = New("SnakeBody", null, -0.1f, 0);
+        SnakePart main = head.AddComponent<SnakePart>();
+        main.isMain = true;
+        main.prevPart = body;
+        main.nextPart = body;
+        body.AddComponent<SnakePart>().prevPart = head;
+
+        InputSystem input = New("InputSystem").AddComponent<InputSystem>();
+        input.axisVert = new[] { new Rect(0, 0, 360, 1280) };
+        input.axisHor = new[] { new Rect(360, 0, 360, 1280) };
+        Status();
+    }
+
+    /// <summary>Eight children of a new object at x, with a wall sprite each when asked.</summary>
+    static Transform[] Column(string name, Transform parent, float x, bool walls)
+    {
+        Transform column = New(name, parent, x, 0).transform;
+        var children = new Transform[8];
+        for (int i = 0; i < 8; i++)
+        {
+            children[i] = New(name + i, column).transform;
+            if (walls)
+            {
+                NewSprite(children[i].gameObject);
+            }
+        }
+        return children;
+    }
+
+    /// <summary>
+    /// The first endless code: InfiniteLevelManager on the camera, so that its own height is the
+    /// camera's, with two sections of six rows that it lays out from LevelData, and the background
+    /// and bars it colours. The second section stands right above the first one's six rows, and a
+    /// section's door row is its first, the row the manager closes while the door below is still
+    /// there. The sections come first, so they keep their start heights before the manager resets
+    /// them there.
+    /// </summary>
+    static void Endless()
+    {
+        LevelBlock one = Section("LevelBlock1", 0, null, 6, 0), two = Section("LevelBlock2", 12, null, 6, 0);
+        PlayerController controller = Stage();
+        InfiniteLevelManager levels = controller.cameraParent.transform.GetChild(0).gameObject.AddComponent<InfiniteLevelManager>();
+        Set(levels, "levelBlock1", one.transform);
+        Set(levels, "levelBlock2", two.transform);
+        Set(levels, "player", controller);
+        levels.bg = NewSprite(New("Bg"));
+        levels.topbar = New("TopBar").AddComponent<Image>();
+        levels.bottombar = New("BottomBar").AddComponent<Image>();
+        levels.tutoObject = New("TutoObject", null, 0, 0, false);
+        NewSprite(levels.tutoObject);
+        Status();
     }
 
     #endregion

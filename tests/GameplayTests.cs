@@ -33,10 +33,12 @@ public class GameplayTests
         Host.Run("wait 0.3");
         ScoreManager.cherryScore = 3;
         Host.Die();
+        Assert.True(Host.Active("Explosion"));
         Rigidbody2D body = Host.Player.GetComponent<Rigidbody2D>();
         Assert.False(body.isKinematic);
         Assert.Equal(300, Math.Abs(body.angularVelocity));
         Host.Run("wait 0.8");
+        Assert.False(Host.Active("Explosion"));
         Assert.Equal(0, PlayerPrefs.GetInt(Stat.GAME_PLAYED));
         Host.Run("wait 0.5");
         Assert.Equal(2, PlayerPrefs.GetInt("key_hs"));

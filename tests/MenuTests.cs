@@ -18,6 +18,7 @@ public class MenuTests
         Host.Run("wait 0.2");
         Assert.Equal("English", PlayerPrefs.GetString("LOCALIZE_KEY"));
         Assert.Equal(1, PlayerPrefs.GetInt("isSound"));
+        Assert.Equal(60, Application.targetFrameRate);
         Assert.True(SoundManager.Instance.bgSound.isPlaying);
         Assert.Equal("char0", PlayerPrefs.GetString(PlayerPurchaseManager.KEY_PLAYER));
         PlayerInfo char0 = Host.Get<PlayerInfo>("char0");
@@ -302,6 +303,7 @@ public class MenuTests
         Notification.Notify.ShowProgressBar(done => shown = done);
         Host.Run("wait 0.5");
         Assert.True(shown && Host.Active("ProgressBar"));
+        Assert.NotEqual(0, EngineHost.Find("ProgressBarLoading").transform.eulerAngles.z);
         Notification.Notify.HideProgressBar();
         Host.Run("wait 0.5");
         Assert.False(Host.Active("ProgressBar"));

@@ -7,44 +7,29 @@ using Xunit;
 /// <summary>The older level code and the smaller parts with public calls.</summary>
 public class PartsTests
 {
-    /// <summary>Children with a sprite each, under a new object at x and at height 500.</summary>
-    static Transform[] Children(string name, float x)
-    {
-        Transform parent = new GameObject(name).transform;
-        parent.position = new Vector3(x, 500, 0);
-        return Enumerable.Range(0, 8).Select(i =>
-        {
-            var child = new GameObject(name + i);
-            child.AddComponent<SpriteRenderer>();
-            child.transform.SetParent(parent, false);
-            return child.transform;
-        }).ToArray();
-    }
-
     [Fact]
     public void TheOlderInfiniteManagerSwapsSixRowSectionsFromLevelData()
     {
         Host.Launch();
-        Host.Play();
-        LevelBlock one = Scenes.Section("Old1", 1000, null, 8, Scenes.DoorRow), two = Scenes.Section("Old2", 1009.485f, null, 8, Scenes.DoorRow);
-        var manager = new GameObject("OldManager").AddComponent<InfiniteLevelManager>();
-        Scenes.Set(manager, "levelBlock1", one.transform);
-        Scenes.Set(manager, "levelBlock2", two.transform);
-        Scenes.Set(manager, "player", Host.Player);
-        manager.bg = new GameObject("OldBackground").AddComponent<SpriteRenderer>();
-        manager.topbar = new GameObject("TopBar").AddComponent<Image>();
-        manager.bottombar = new GameObject("BottomBar").AddComponent<Image>();
-        Host.Run("wait 0.1");
+        Host.Run("load Endless", "wait 1.2");
+        LevelBlock one = Host.Get<LevelBlock>("LevelBlock1"), two = Host.Get<LevelBlock>("LevelBlock2");
+        var manager = Host.Get<InfiniteLevelManager>("Main Camera");
         var data = JsonUtility.FromJson<LevelBLocksDataList>(Resources.Load<TextAsset>("LevelData").text).levelBlocksData;
         Assert.True(data.Count >= 16);
         Assert.Equal(Manage.barColor, manager.topbar.color);
+        Assert.Equal(data[1].blocksData[5].position.x, two.singleBlocks[5].platform.transform.localPosition.x, 3);
+        Host.ClimbTo(5);
+        Assert.Equal(5, ScoreManager.score);
         int swapped = 0;
         for (int swap = 0; swap < 10; swap++)
         {
             LevelBlock moved = swap % 2 == 0 ? one : two, other = moved == one ? two : one;
             LevelBlockData layout = data[swap + 2];
-            manager.transform.localPosition = new Vector3(0, 9.685f * (swap + 1) + 0.01f, 0);
-            Host.Run("wait 0.05");
+            if (swap > 0)
+            {
+                manager.transform.localPosition = new Vector3(0, 9.685f * (swap + 1) + 0.01f, -10);
+                Host.Run("wait 0.05");
+            }
             Assert.Equal(other.transform.localPosition.y + 9.485f, moved.transform.localPosition.y, 3);
             for (int i = 0; i < 6; i++)
             {
@@ -62,35 +47,22 @@ public class PartsTests
     public void TheOlderRoundManagerLaysOutRowsSpawnsFromEitherSideAndWrapsLayers()
     {
         Host.Launch();
-        Host.Play();
-        Transform root = new GameObject("Round").transform;
-        root.position = new Vector3(0, 500, 0);
-        Transform[] blocks = Enumerable.Range(0, 8).Select(i => Scenes.NewPlatform(root, i, null).transform).ToArray();
-        Transform[] positions = Children("Position", 0);
-        Transform left = Children("LeftBorder", -2)[0].parent, right = Children("RightBorder", 2)[0].parent;
-        var round = new GameObject("Rounds").AddComponent<LevelManager>();
-        round.player = Host.Player.gameObject;
-        round.leftBorder = left;
-        round.rightBorder = right;
-        round.positions = positions;
-        round.levelBlocks1 = blocks;
-        round.levelBlocksRoot1 = root;
-        round.levelBlocksRoot2 = left;
-        round.door = new GameObject("OldDoor").transform;
-        round.cherry = new GameObject("OldCherry");
-        Host.Run("wait 0.05");
-        float step = 5 / 7f;
+        Host.Run("load Round", "wait 0.05");
+        var round = Host.Get<LevelManager>("LevelManager");
+        Transform[] blocks = round.levelBlocks1, positions = round.positions;
+        Transform left = round.leftBorder, right = round.rightBorder;
+        float step = 1.5f;
         for (int i = 1; i < 8; i++)
         {
-            Assert.Equal(1 + (i - 1) * step, blocks[i].localPosition.y, 3);
-            Assert.Equal(1 + (i - 0.5f) * step, positions[i].localPosition.y, 3);
+            Assert.Equal(-4.5f + (i - 1) * step, blocks[i].localPosition.y, 3);
+            Assert.Equal(-4.5f + (i - 0.5f) * step, positions[i].localPosition.y, 3);
         }
         Assert.Equal(step * 4.5f, left.GetChild(3).localScale.y, 3);
         Assert.Equal(positions[2].localPosition.y, round.door.localPosition.y);
 
         foreach (int side in new[] { 0, 1 })
         {
-            round.SpawnAgain(side);
+            Host.Run("click LevelManager SpawnAgain " + side);
             Assert.False(round.door.gameObject.activeSelf || round.cherry.activeSelf);
             Transform entry = side == 0 ? left : right, far = side == 0 ? right : left;
             Host.Until(() => Math.Abs(Host.Player.transform.position.x - entry.position.x - (side == 0 ? -0.5f : 0.5f)) < 0.001f, 3);
@@ -103,7 +75,7 @@ public class PartsTests
         }
         for (int i = 0; i < 8; i++)
         {
-            round.MovePlayerToUpperLayer();
+            Host.Run("click LevelManager MovePlayerToUpperLayer");
         }
         Assert.Equal(round.currentPos, Array.IndexOf(positions, positions.First(p => round.GetCurrentPostion() == p.position)));
         round.currentPos = 6;
@@ -116,10 +88,8 @@ public class PartsTests
     public void InputAxesSnapOrEaseFromTouchesInsideTheirRectangles()
     {
         Host.Launch();
-        var input = new GameObject("Input").AddComponent<InputSystem>();
-        input.axisVert = new[] { new Rect(0, 0, 100, 100) };
-        input.axisHor = new[] { new Rect(200, 0, 100, 100) };
-        Host.Run("wait 0.05");
+        Host.Run("load Round", "wait 0.05");
+        var input = Host.Get<InputSystem>("InputSystem");
         Assert.Equal(0, input.GetAxis(InputSystem.Axis.Vert));
         EngineHost.HoldTouches(new Vector2(50, 50));
         EngineHost.Step();
@@ -143,14 +113,9 @@ public class PartsTests
     public void ArrowKeysMoveTheSnakeHeadAndThePartBehindFollows()
     {
         Host.Launch();
-        GameObject head = new GameObject("Head"), body = new GameObject("Body");
-        body.transform.localPosition = new Vector3(-0.1f, 0, 0);
-        SnakePart main = head.AddComponent<SnakePart>();
-        main.isMain = true;
-        main.prevPart = body;
-        main.nextPart = body;
-        body.AddComponent<SnakePart>().prevPart = head;
-        Host.Run("wait 0.05", "key UpArrow");
+        Host.Run("load Round", "wait 0.05");
+        GameObject head = EngineHost.Find("SnakeHead"), body = EngineHost.Find("SnakeBody");
+        Host.Run("key UpArrow");
         Assert.Equal(new Vector3(0, 0.1f, 0), head.transform.localPosition);
         Assert.Equal(Vector3.zero, body.transform.localPosition);
         Host.Run("key RightArrow");

@@ -163,14 +163,23 @@ namespace UnityEngine
         }
     }
 
+    /// <summary>
+    /// Nothing is drawn: a started system (played, or its object turning active when it plays on
+    /// awake) is alive for its duration in scaled time, then not.
+    /// </summary>
     public class ParticleSystem : Component
     {
         public Color startColor = Color.white;
         public bool isPlaying;
+        public float duration = 5;
+        public bool playOnAwake = true;
+        float startedAt;
+        bool wasActive;
 
         public void Play()
         {
             isPlaying = true;
+            startedAt = Time.time;
         }
 
         public void Stop()
@@ -180,7 +189,18 @@ namespace UnityEngine
 
         public bool IsAlive()
         {
-            return isPlaying;
+            return isPlaying && Time.time - startedAt < duration;
+        }
+
+        /// <summary>Called as the object's active state may change.</summary>
+        internal void Sync()
+        {
+            bool active = gameObject.activeInHierarchy;
+            if (active && !wasActive && playOnAwake)
+            {
+                Play();
+            }
+            wasActive = active;
         }
     }
 
