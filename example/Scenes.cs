@@ -207,10 +207,10 @@ public static class Scenes
 
         GameObject incentive = New("IncentiveService");
         BonusCurrency bonus = New("BonusCurrency").AddComponent<BonusCurrency>();
-        bonus.watchAdButton = New("WatchAdButton", incentive);
-        bonus.successButton = New("SuccessButton", incentive);
-        bonus.successButton80 = New("SuccessButton80", incentive);
-        bonus.freeButton = New("FreeButton", incentive);
+        bonus.watchAdButton = New("WatchAdButton", incentive, false);
+        bonus.successButton = New("SuccessButton", incentive, false);
+        bonus.successButton80 = New("SuccessButton80", incentive, false);
+        bonus.freeButton = New("FreeButton", incentive, false);
         bonus.successParticle = New("SuccessParticle", incentive).AddComponent<ParticleSystem>();
         bonus.successParticle80 = New("SuccessParticle80", incentive).AddComponent<ParticleSystem>();
         bonus.fbOption = New("FBOption", null, -400, 0).transform;

@@ -127,6 +127,12 @@ public class MenuTests
         Assert.True(SoundManager.Instance.bonusPoint.isPlaying);
         Assert.False(BonusCurrency.CheckToShowDailyOffer());
 
+        Host.Relaunch(() => AdNetwork.VideoAvailable = false);
+        Host.Play();
+        Manage.Instance.DoGameOver();
+        Host.Run("wait 0.2");
+        Assert.False(Host.Active("FreeButton") || Host.Active("WatchAdButton") || Host.Active("SuccessButton") || Host.Active("SuccessButton80"));
+
         AdNetwork.VideoAvailable = true;
         BonusCurrency.Instance.ShowIncentiveIcons();
         Assert.True(Host.Active("WatchAdButton") && !Host.Active("FreeButton"));
