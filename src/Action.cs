@@ -50,7 +50,7 @@ public class Action : MonoBehaviour {
 
     /// <summary>
     /// RGB is forced to white and only alpha moves from its current value. The colour is written
-    /// before t advances, so the first frame shows the starting alpha.
+    /// after t advances, so the last frame lands on the target alpha.
     /// </summary>
     public static IEnumerator FadeTo(GameObject obj, float aValue, float aTime)
     {
@@ -59,11 +59,11 @@ public class Action : MonoBehaviour {
         float t = 0f;
         while (t < 1f)
         {
+            t += Time.deltaTime / aTime;
             Color newColor = new Color(1f, 1f, 1f, Mathf.Lerp(alpha, aValue, t));
             obj.GetComponent<SpriteRenderer>().color = newColor;
 
             yield return null;
-            t += Time.deltaTime / aTime;
         }
     }
 
@@ -75,11 +75,11 @@ public class Action : MonoBehaviour {
         float t = 0f;
         while (t < 1f)
         {
+            t += Time.deltaTime / aTime;
             Color newColor = new Color(1f, 1f, 1f, Mathf.Lerp(alpha, aValue, t));
             image.color = newColor;
 
             yield return null;
-            t += Time.deltaTime / aTime;
         }
     }
 
@@ -93,11 +93,11 @@ public class Action : MonoBehaviour {
         float t = 0f;
         while (t < 1f)
         {
+            t += Time.deltaTime / aTime;
             Color newColor = new Color(image.color.r, image.color.g, image.color.b, Mathf.Lerp(alpha, aValue, t));
             image.color = newColor;
 
             yield return null;
-            t += Time.deltaTime / aTime;
         }
     }
 
@@ -108,11 +108,11 @@ public class Action : MonoBehaviour {
         float t = 0f;
         while (t < 1f)
         {
+            t += Time.deltaTime / aTime;
             Color newColor = new Color(1f, 1f, 1f, Mathf.Lerp(alpha, aValue, t));
             text.color = newColor;
 
             yield return null;
-            t += Time.deltaTime / aTime;
         }
     }
 
@@ -123,11 +123,11 @@ public class Action : MonoBehaviour {
         float t = 0f;
         while (t < 1f)
         {
+            t += Time.deltaTime / aTime;
             Color newColor = new Color(text.color.r, text.color.g, text.color.b, Mathf.Lerp(alpha, aValue, t));
             text.color = newColor;
 
             yield return null;
-            t += Time.deltaTime / aTime;
         }
     }
 
@@ -145,11 +145,11 @@ public class Action : MonoBehaviour {
         float t = 0f;
         while (t < 1f)
         {
+            t += Time.deltaTime / duration;
             Color newColor = new Color(Mathf.Lerp(_r, r / 255, t), Mathf.Lerp(_g, g / 255, t), Mathf.Lerp(_b, b / 255, t), Mathf.Lerp(alpha, 1, t));
             obj.GetComponent<SpriteRenderer>().color = newColor;
 
             yield return null;
-            t += Time.deltaTime / duration;
         }
     }
 
@@ -163,10 +163,10 @@ public class Action : MonoBehaviour {
         float t = 0f;
         while (t < 1f)
         {
+            t += Time.deltaTime / aTime;
             Color newColor = new Color(1f, 1f, 1f, Mathf.Lerp(alpha, aValue, t));
             obj.startColor = new Color(1f, 1f, 1f, Mathf.Lerp(alpha, aValue, t));
             yield return null;
-            t += Time.deltaTime / aTime;
         }
     }
 
@@ -179,10 +179,10 @@ public class Action : MonoBehaviour {
         float t = 0f;
         while (t < 1f)
         {
+            t += Time.deltaTime / duration;
             obj.transform.localScale = Vector3.Lerp(obj.transform.localScale, scale, t);
 
             yield return null;
-            t += Time.deltaTime / duration;
         }
     }
 
@@ -195,10 +195,10 @@ public class Action : MonoBehaviour {
         float t = 0f;
         while (t < 1f)
         {
+            t += Time.deltaTime / duration;
             obj.transform.localPosition = Vector3.Lerp(obj.transform.localPosition, target, t);
 
             yield return null;
-            t += Time.deltaTime / duration;
         }
     }
 
@@ -208,7 +208,7 @@ public class Action : MonoBehaviour {
     /// </summary>
     public static void RotateAgainstObject(GameObject obj, GameObject target)
     {
-        Quaternion newRotation = Quaternion.LookRotation(obj.transform.position + target.transform.position, Vector3.forward);
+        Quaternion newRotation = Quaternion.LookRotation(obj.transform.position - target.transform.position, Vector3.forward);
         newRotation.x = 0;
         newRotation.y = 0;
         obj.transform.rotation = Quaternion.Slerp(obj.transform.rotation, newRotation, Time.deltaTime * 8);

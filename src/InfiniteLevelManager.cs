@@ -331,6 +331,6 @@ public class InfiniteLevelManager : MonoBehaviour
 
     public string GetPath()
     {
-        return Application.persistentDataPath + "LevelData.txt";
+        return Application.persistentDataPath + "/LevelData.txt";
     }
 }

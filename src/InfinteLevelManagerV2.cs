@@ -243,6 +243,7 @@ public class InfinteLevelManagerV2 : MonoBehaviour
             // Wrapping is turned on before moving the platform, and the stored value is applied
             // only after the layout has been copied.
             lb.singleBlocks[i].CanWrap = true;
+            lb.singleBlocks[i].isDoor = levelData.blocksData[i].isDoor;
             lb.singleBlocks[i].platform.transform.localPosition = new Vector3(levelData.blocksData[i].position.x, levelData.blocksData[i].position.y, levelData.blocksData[i].position.z);
             lb.singleBlocks[i].platform.ColorIt(lb.singleBlocks[i].isDoor, lb.doorColor);
             lb.singleBlocks[i].moveStart = false;
@@ -266,7 +267,6 @@ public class InfinteLevelManagerV2 : MonoBehaviour
             if (lb.singleBlocks[i].isDoor)
                 lb.singleBlocks[i].CanWrap = true;
             lb.singleBlocks[i].IsClosed = levelData.blocksData[i].isClosed;
-            lb.singleBlocks[i].isDoor = levelData.blocksData[i].isDoor;
             lb.singleBlocks[i].moveDir = levelData.blocksData[i].moveDir;
             lb.singleBlocks[i].moveSpeed = levelData.blocksData[i].moveSpeed;
             lb.singleBlocks[i].moveOffset = levelData.blocksData[i].moveOffset;
@@ -454,6 +454,6 @@ public class InfinteLevelManagerV2 : MonoBehaviour
     }
     public string GetPath()
     {
-        return Application.persistentDataPath + "NewLevelData.txt";
+        return Application.persistentDataPath + "/NewLevelData.txt";
     }
 }

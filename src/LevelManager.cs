@@ -291,6 +291,8 @@ public class LevelManager : MonoBehaviour {
         bool cherrySpawned = false;
         for (int i = levelBlocksNum - 2; i > 1; i--)
         {
+            // The door row keeps the place and zero gap set above.
+            if (i == doorRand) { continue; }
             // Each lower block is placed between the block above and x=0.5, so reads of i+1 must
             // happen after that block is set.
             levelBlocks[i].localPosition = new Vector3(Random.Range(levelBlocks[i + 1].localPosition.x, 0.5f), levelBlocks[i].localPosition.y, 0f);
@@ -382,6 +384,7 @@ public class LevelManager : MonoBehaviour {
         bool cherrySpawned = false;
         for (int i = levelBlocksNum-2; i > 1; i--)
         {
+            if (i == doorRand) { continue; }
             levelBlocks[i].localPosition = new Vector3(Random.Range(-0.5f, levelBlocks[i + 1].localPosition.x), levelBlocks[i].localPosition.y, 0f);
             levelBlocks[i].GetComponent<Platform>().MakeGap(0.2f/i);
 

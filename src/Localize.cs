@@ -5,6 +5,7 @@ using System;
 using System.Text;
 using System.IO;
 using System.Reflection;
+using System.Runtime.CompilerServices;
 
 	/// <summary>
 	/// Singleton that loads one language's key/value text from Resources/Languages and keeps it in
@@ -145,12 +146,12 @@ using System.Reflection;
 		PlayerPrefs.SetString(LANGUAGE_KEY, currentLanguage);
 		
 		// A missing asset for currentLanguage makes the cast give null and .text throw here.
-		string[] keyValuePair = new string[GetAllText().Split(new[] { Environment.NewLine },StringSplitOptions.RemoveEmptyEntries).Length];
+		string[] keyValuePair = new string[GetAllText().Split(new[] { "\r\n", "\n" },StringSplitOptions.RemoveEmptyEntries).Length];
 
 		//split the file and assign it into keyValuePair[]
 		for(int i = 0; i<keyValuePair.Length; i++)
 		{
-			keyValuePair[i] = GetAllText().Split(new[] { Environment.NewLine }, StringSplitOptions.RemoveEmptyEntries)[i];
+			keyValuePair[i] = GetAllText().Split(new[] { "\r\n", "\n" }, StringSplitOptions.RemoveEmptyEntries)[i];
 		}
 
 		for(int i = 0; i<keyValuePair.Length; i++){
@@ -175,9 +176,7 @@ using System.Reflection;
 	}
 
 	public string GetTextWithVariableKey(string key){
-		// Always yields the parameter name "key", not the caller's variable, so the lookup uses
-		// the literal key "key".
-		string keyName = GetMemberName(() => key);
+		string keyName = key;
 		Debug.Log(keyName);
 		return currentLanguageKeyPair[keyName];
 	}
@@ -190,9 +189,9 @@ using System.Reflection;
 
 
 	// Some helper functions to make it easier to get the member name
-	public static string GetVariablesName(string variable) { 
+	public static string GetVariablesName(string variable, [CallerArgumentExpression("variable")] string expression = "") { 
 		
-		return GetMemberName(() => variable); 
+		return expression.Substring(expression.LastIndexOf('.') + 1); 
 	
 	}
 

@@ -295,13 +295,15 @@ public class Notification : MonoBehaviour {
 
 		StartCoroutine(Action.ZoomTo(UIProgressBarLoading, PV.VECTOR_0, 0.2f));
 
-		// Fading to a negative target makes both elements reach zero alpha before the fade ends.
+		// Fading to a negative target makes the text and the backdrop reach zero alpha before the
+		// fade ends.
 		StartCoroutine(Action.FadeTo(UIProgressBarLoadingText, -0.1f, 0.2f));
-		StartCoroutine(Action.FadeTo(UIProgressBarPanel, -0.1f, 0.2f));
+		StartCoroutine(Action.FadeTo(NotificationPanel, -0.1f, 0.2f));
 
 		yield return PV.WAIT_FOR_P2;
 		// Deactivated only after the shrink and fade have had time to finish.
 		UIParentProgressBar.SetActive(false);
+		canvas.SetActive(false);
 	}
 	private IEnumerator ShowingPopUp() {
 		StartCoroutine(Action.ZoomTo(UIParentPopUp, PV.VECTOR_1_P3, 0.2f));

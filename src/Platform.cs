@@ -156,7 +156,7 @@ public class Platform : MonoBehaviour
         // scales.
         if (Vector3.Distance(left.GetChild(0).localPosition, left.GetChild(1).localPosition) < (sizeX + 0.02f))
         {
-            if (!isSeamless)
+            if (isSeamless)
             {
                 StartCoroutine(InitSpike(left.GetChild(0).gameObject, sizeX + sizeX2,
                     left.GetChild(0).localScale.x + left.GetChild(1).localScale.x,

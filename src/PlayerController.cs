@@ -395,13 +395,13 @@ public class PlayerController : MonoBehaviour {
 		}
 
 		// Snaps the new y to a whole number of steps from the current one. With gap 2, a
-		// difference of 2.7 becomes +2 and 4.1 becomes +4; 5 or more is kept as is.
+		// difference of 2.7 becomes +2 and -4.1 becomes -4; 5 or more is kept as is.
 		if (Mathf.Abs (pos.y - transform.position.y) < gap * 0.5f) {
 			pos.y = transform.position.y;	
 		} else if (Mathf.Abs (pos.y - transform.position.y) < gap * 1.5f) {
-			pos.y = transform.position.y + gap;
+			pos.y = transform.position.y + Mathf.Sign (pos.y - transform.position.y) * gap;
 		} else if (Mathf.Abs (pos.y - transform.position.y) < gap * 2.5f) {
-			pos.y = transform.position.y + gap * 2;	
+			pos.y = transform.position.y + Mathf.Sign (pos.y - transform.position.y) * gap * 2;	
 		}
 	
 
@@ -428,6 +428,7 @@ public class PlayerController : MonoBehaviour {
 		GetComponent<CircleCollider2D> ().enabled = true;
 		GetComponent<SpriteRenderer> ().enabled = true;
 		GetComponent<Rigidbody2D> ().isKinematic = true;
+		GetComponent<Rigidbody2D> ().angularVelocity = 0;
 		transform.localEulerAngles = new Vector3 (0, 0, 0);
 		canMove = true;
 	}

@@ -20,12 +20,14 @@ public class Teleporter : MonoBehaviour
         {
             Vector3 pos = Camera.main.ScreenToWorldPoint(new Vector3(0, Screen.height * 0.5f, 0));
             pos.y = transform.position.y;
+            pos.z = transform.position.z;
             transform.position = pos;
         }
         else
         {
             Vector3 pos1 = Camera.main.ScreenToWorldPoint(new Vector3(Screen.width, Screen.height * 0.5f, 0));
             pos1.y = transform.position.y;
+            pos1.z = transform.position.z;
             transform.position = pos1;
         }
 
@@ -34,12 +36,14 @@ public class Teleporter : MonoBehaviour
         {
             Vector3 pos = Camera.main.ScreenToWorldPoint(new Vector3(0, Screen.height * 0.5f, 0));
             pos.y = exit.transform.position.y;
+            pos.z = exit.transform.position.z;
             exit.transform.position = pos;
         }
         else
         {
             Vector3 pos1 = Camera.main.ScreenToWorldPoint(new Vector3(Screen.width, Screen.height * 0.5f, 0));
             pos1.y = exit.transform.position.y;
+            pos1.z = exit.transform.position.z;
             exit.transform.position = pos1;
         }
     }

@@ -130,6 +130,7 @@ public class GameplayTests
         Assert.True(Host.Active("PausePanel"));
         Host.Run("click PausePanel DoResume", "wait 2");
         Assert.False(Host.Player.isDead);
+        Assert.Equal(0, Host.Player.transform.eulerAngles.z);
         Assert.Equal(Scenes.FirstLane, Host.Player.transform.position.y, 3);
         Assert.Equal(0, Section("LevelBlock1").transform.position.y);
         Host.ClimbTo(62);

@@ -36,6 +36,13 @@ public class LevelTests
             Assert.Equal(layout.cherryPos, block.cherry.localPosition);
             Assert.Equal(layout.doorPos, block.door.localPosition);
         }
+        LevelBlock one = Section("LevelBlock1");
+        BlockData[] rows = InfinteLevelManagerV2.Instance.lBDL.levelBlocksData[one.LevelIndex].blocksData;
+        rows[2].isDoor = true;
+        rows[2].canWrap = rows[4].isDoor = rows[4].canWrap = false;
+        InfinteLevelManagerV2.Instance.ResetLevels();
+        Assert.True(one.singleBlocks[2].isDoor && one.singleBlocks[2].CanWrap);
+        Assert.False(one.singleBlocks[4].CanWrap);
     }
 
     [Fact]
@@ -160,6 +167,8 @@ public class LevelTests
         block.entry1.position = new Vector3(direction * 2, y, 0);
         block.entry1.GetComponent<Teleporter>().exit.transform.position = new Vector3(direction * 2, y + 2.7f, 0);
         block.entry1.GetComponent<Teleporter>().ResetPos();
+        Assert.Equal(0, block.entry1.position.z);
+        Assert.Equal(0, block.entry1.GetComponent<Teleporter>().exit.transform.position.z);
         Host.Until(() => Host.Player.transform.position.y > y);
         Assert.Equal(y + 2, Host.Player.transform.position.y, 3);
         Assert.Equal(direction * 2.8125f, Host.Player.transform.position.x, 2);

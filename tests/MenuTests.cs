@@ -234,6 +234,12 @@ public class MenuTests
         Assert.Equal("kept", Host.Text("no_such_key"));
         Host.Relaunch();
         Assert.Equal("Punkte", Localize.Instance.GetTextValue("score"));
+        Assert.Equal("Punkte", Localize.Instance.GetTextWithVariableKey("score"));
+        string crlf = Path.Combine(AppContext.BaseDirectory, "Resources", "Languages", "GermanCrLf.txt");
+        File.WriteAllText(crlf, Resources.Load<TextAsset>("Languages/German").text.Replace("\n", "\r\n"));
+        Localize.Instance.ChangeLanguage("GermanCrLf");
+        File.Delete(crlf);
+        Assert.Equal("Punkte", Localize.Instance.GetTextValue("score"));
         foreach (string language in Enum.GetNames(typeof(Localize.Languages)))
         {
             Localize.Instance.ChangeLanguage(language);
@@ -312,7 +318,9 @@ public class MenuTests
         Assert.NotEqual(0, EngineHost.Find("ProgressBarLoading").transform.eulerAngles.z);
         Notification.Notify.HideProgressBar();
         Host.Run("wait 0.5");
-        Assert.False(Host.Active("ProgressBar"));
+        Assert.False(Host.Active("ProgressBar") || Host.Active("PopUpCanvas"));
+        Assert.True(Notification.Notify.NotificationPanel.color.a <= 0);
+        Assert.Equal(1, Notification.Notify.UIProgressBarPanel.color.a);
     }
 
     [Fact]

@@ -62,8 +62,11 @@ public class PartsTests
 
         foreach (int side in new[] { 0, 1 })
         {
-            Host.Run("click LevelManager SpawnAgain " + side);
+            Host.Run("click LevelManager SpawnAgain " + side, "wait 0.3");
             Assert.False(round.door.gameObject.activeSelf || round.cherry.activeSelf);
+            int doorRow = Array.FindIndex(positions, p => p.localPosition.y == round.door.localPosition.y);
+            Assert.Equal(0, blocks[doorRow].GetComponent<Platform>().right.localPosition.x);
+            Assert.InRange(blocks[doorRow].localPosition.x * (side == 0 ? 1 : -1), -1.4f, 0.9f);
             Transform entry = side == 0 ? left : right, far = side == 0 ? right : left;
             Host.Until(() => Math.Abs(Host.Player.transform.position.x - entry.position.x - (side == 0 ? -0.5f : 0.5f)) < 0.001f, 3);
             Assert.Equal(positions[round.currentPos].position.y, Host.Player.transform.position.y, 3);
@@ -157,6 +160,17 @@ public class PartsTests
         platform.RemoveSpikes();
         Assert.Equal(0, held());
         Assert.Equal(500, pool.list.Count);
+        Transform edge = platform.left.GetChild(0);
+        platform.left.GetChild(1).localPosition = edge.localPosition + new Vector3(-0.7f, 0, 0);
+        foreach (bool seamless in new[] { false, true })
+        {
+            platform.left.localPosition = new Vector3(seamless ? 0 : -1, 0, 0);
+            platform.right.localPosition = new Vector3(seamless ? 0 : 1, 0, 0);
+            platform.AddSpikes();
+            Host.Run("wait 0.05");
+            Assert.Equal(seamless ? -0.4f / 5 / 2 : 0, edge.GetChild(0).localPosition.x, 4);
+            platform.RemoveSpikes();
+        }
         pool.ClearPool();
         Assert.Null(pool.list);
         Assert.True(spike == null);
@@ -187,7 +201,7 @@ public class PartsTests
         runner.StartCoroutine(Action.FadeToWithColor(image, 0.5f, 0.3f));
         Host.Run("wait 0.6");
         Assert.Equal(new Vector3(3, 0, 0), go.transform.localPosition);
-        Assert.InRange(sprite.color.a, 0, 0.1f);
+        Assert.Equal(0, sprite.color.a);
         Assert.Equal(new Color(0.2f, 0.4f, 0.6f, 0.5f).ToString(), new Color(image.color.r, image.color.g, image.color.b, (float)Math.Round(image.color.a, 1)).ToString());
         runner.StartCoroutine(Action.ZoomTo(go, new Vector3(2, 2, 1), 0.3f));
         runner.StartCoroutine(Action.ChangeColorTo(go, 255, 0, 127.5f, 0.3f));
@@ -204,6 +218,15 @@ public class PartsTests
         Assert.NotEqual(new Vector3(0, 1, 0), go.transform.localPosition);
         Host.Run("wait 0.1");
         Assert.Equal(new Vector3(0, 1, 0), go.transform.localPosition);
+        GameObject target = new GameObject("Target");
+        go.transform.position = new Vector3(1, 1, 0);
+        target.transform.position = new Vector3(3, 1, 0);
+        for (int f = 0; f < 120; f++)
+        {
+            Action.RotateAgainstObject(go, target);
+            EngineHost.Step();
+        }
+        Assert.Equal(270, go.transform.eulerAngles.z, 0);
     }
 
     [Fact]

@@ -261,6 +261,9 @@ namespace UnityEngine
         public static float Clamp(float value, float min, float max) => value < min ? min : value > max ? max : value;
         public static float Clamp01(float value) => Clamp(value, 0, 1);
 
+        /// <summary>1 for zero and above, -1 below.</summary>
+        public static float Sign(float f) => f >= 0 ? 1 : -1;
+
         /// <summary>t is clamped to 0..1.</summary>
         public static float Lerp(float a, float b, float t) => a + (b - a) * Clamp01(t);
 
