@@ -165,7 +165,7 @@ public class Action : MonoBehaviour {
         {
             t += Time.deltaTime / aTime;
             Color newColor = new Color(1f, 1f, 1f, Mathf.Lerp(alpha, aValue, t));
-            obj.startColor = new Color(1f, 1f, 1f, Mathf.Lerp(alpha, aValue, t));
+            obj.startColor = newColor;
             yield return null;
         }
     }

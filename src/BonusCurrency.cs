@@ -202,7 +202,7 @@ public class BonusCurrency : MonoBehaviour
     public static bool IsAlreadyDone(string key)
     {
         // A missing key reads as 0, so anything never set counts as not done.
-        return PlayerPrefs.GetInt(key) == 1 ? true : false;
+        return PlayerPrefs.GetInt(key) == 1;
     }
 
     void DisableButton(GameObject button)
@@ -214,7 +214,7 @@ public class BonusCurrency : MonoBehaviour
             if (image)
             {
                 // Sets the alpha argument to 100 to dim the icon of an action already done.
-                image.gameObject.GetComponent<Image>().color = Colors.Alpha(button.transform.Find("Image").gameObject.GetComponent<Image>().color, 100);
+                image.gameObject.GetComponent<Image>().color = Colors.Alpha(image.gameObject.GetComponent<Image>().color, 100);
             }
         }
     }
@@ -318,8 +318,7 @@ public class BonusCurrency : MonoBehaviour
 
     public static void SaveCurrentTime(string key)
     {
-        string a = DateTime.Now.Year + "_" + DateTime.Now.Month + "_" + DateTime.Now.Day + "_" + DateTime.Now.Hour + "_" + DateTime.Now.Minute + "_" + DateTime.Now.Second;
-        PlayerPrefs.SetString(key, a);
+        PlayerPrefs.SetString(key, DateTime.Now.Year + "_" + DateTime.Now.Month + "_" + DateTime.Now.Day + "_" + DateTime.Now.Hour + "_" + DateTime.Now.Minute + "_" + DateTime.Now.Second);
     }
 
     /// <summary>

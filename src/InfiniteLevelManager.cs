@@ -118,8 +118,6 @@ public class InfiniteLevelManager : MonoBehaviour
     }
     private void ChangeLevel(Transform tr)
     {
-        LevelBlock b = tr.GetComponent<LevelBlock>();
-
         int rand = Random.Range(0, 5);
 
         currentBlock = levelToSwap.GetComponent<LevelBlock>();
@@ -140,13 +138,6 @@ public class InfiniteLevelManager : MonoBehaviour
 
         for (int i = 0; i < 6; i++)
         {
-            Vector3 vec = platformOffset;
-
-            if (i == 0)
-            {
-                vec.x = 0;
-            }
-
             BlockData data = new BlockData();
             // With isMirror, the x position is negated so the stored layout matches the mirrored
             // view.
@@ -201,13 +192,6 @@ public class InfiniteLevelManager : MonoBehaviour
 
         for (int i = 0; i < 6; i++)
         {
-            Vector3 vec = platformOffset;
-
-            if (i == 0)
-            {
-                vec.x = 0;
-            }
-
             lb.singleBlocks[i].platform.transform.localPosition = new Vector3(d.blocksData[i].position.x * flip, d.blocksData[i].position.y, d.blocksData[i].position.z);
             lb.singleBlocks[i].CanWrap = d.blocksData[i].canWrap;
             if (GlobalData.isInTutorial)

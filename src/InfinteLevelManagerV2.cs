@@ -152,11 +152,6 @@ public class InfinteLevelManagerV2 : MonoBehaviour
         // order as singleBlocks.
         for (int i = 0; i < 8; i++)
         {
-            Vector3 offSet = platformOffset;
-            if (i == 0)
-            {
-                offSet.x = 0;
-            }
             BlockData bD = new BlockData();
             bD.position = Vector3.Scale( levelBlock.GetChild(i).GetComponent<SingleBlock>().platform.transform.localPosition,new Vector3 (a,1,1));
             bD.isDoor = levelBlock.GetChild(i).GetComponent<SingleBlock>().isDoor;
@@ -205,7 +200,6 @@ public class InfinteLevelManagerV2 : MonoBehaviour
     {
 
 
-        int a = isMirror ? -1 : 1;
         // Difficulty window grows with score: max starts at 5 plus half the score, capped at the
         // layout count; min is a fifth of the score, capped at 3. Score 10 gives Range(2, 10),
         // upper bound exclusive.
@@ -232,14 +226,8 @@ public class InfinteLevelManagerV2 : MonoBehaviour
         // Without random picking, currLevelIndex walks the list in order, wrapped at the end of
         // this method.
         LevelBlockData levelData = lBlockData.levelBlocksData[currLevelIndex];
-        a = 1;
         for (int i = 0; i < 8; i++)
         {
-            Vector3 offSet = platformOffset;
-            if (i == 0)
-            {
-                offSet.x = 0;
-            }
             // Wrapping is turned on before moving the platform, and the stored value is applied
             // only after the layout has been copied.
             lb.singleBlocks[i].CanWrap = true;
@@ -367,7 +355,6 @@ public class InfinteLevelManagerV2 : MonoBehaviour
                         tempBlock.entry1.gameObject.SetActive(true);
                         tempBlock.entry2.gameObject.SetActive(true);
                         int ran = Random.Range(1, 20);
-                        isMirror = player.isMirror;
                         isMirror = !player.isMirror;
                         tempBlock.singleBlocks[0].CanWrap = true;
                         tempBlock.singleBlocks[1].CanWrap = true;
@@ -403,7 +390,6 @@ public class InfinteLevelManagerV2 : MonoBehaviour
                         tempBlock.entry1.gameObject.SetActive(true);
                         tempBlock.entry2.gameObject.SetActive(true);
                         int ran = Random.Range(1, 20);
-                        isMirror = player.isMirror;
                         isMirror = !player.isMirror;
                         tempBlock.singleBlocks[0].CanWrap = true;
                         tempBlock.singleBlocks[1].CanWrap = true;

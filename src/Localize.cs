@@ -110,23 +110,14 @@ using System.Runtime.CompilerServices;
 			keyValuePair.Add(kp);
 		}
 
-		var lineCount = keyValuePair.Count;
-		var array = new string[lineCount][];
-
-		for(int i=0;i<array.Length;i++)
-		{
-			array[i]=keyValuePair[i];
-		}
-
-		var rowCount = array.GetLength(0);
 		var separator = ",";
 			
 		var stringBuilder = new StringBuilder();  
-		for(int i = 0; i < rowCount; i++)
+		for(int i = 0; i < keyValuePair.Count; i++)
 		{
 			// Values are joined with a plain comma and not quoted, and the reader splits only at
 			// the first comma, so commas inside values survive.
-			stringBuilder.AppendLine(string.Join(separator,array[i]));
+			stringBuilder.AppendLine(string.Join(separator,keyValuePair[i]));
 		}
 	
 		string filePath = GetPath() ;
@@ -146,13 +137,8 @@ using System.Runtime.CompilerServices;
 		PlayerPrefs.SetString(LANGUAGE_KEY, currentLanguage);
 		
 		// A missing asset for currentLanguage makes the cast give null and .text throw here.
-		string[] keyValuePair = new string[GetAllText().Split(new[] { "\r\n", "\n" },StringSplitOptions.RemoveEmptyEntries).Length];
-
-		//split the file and assign it into keyValuePair[]
-		for(int i = 0; i<keyValuePair.Length; i++)
-		{
-			keyValuePair[i] = GetAllText().Split(new[] { "\r\n", "\n" }, StringSplitOptions.RemoveEmptyEntries)[i];
-		}
+		//split the file into keyValuePair[]
+		string[] keyValuePair = GetAllText().Split(new[] { "\r\n", "\n" }, StringSplitOptions.RemoveEmptyEntries);
 
 		for(int i = 0; i<keyValuePair.Length; i++){
 
@@ -176,9 +162,8 @@ using System.Runtime.CompilerServices;
 	}
 
 	public string GetTextWithVariableKey(string key){
-		string keyName = key;
-		Debug.Log(keyName);
-		return currentLanguageKeyPair[keyName];
+		Debug.Log(key);
+		return currentLanguageKeyPair[key];
 	}
 
 	public string GetTextValue(string key){

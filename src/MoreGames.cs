@@ -24,7 +24,6 @@ public class MoreGames : MonoBehaviour {
 
 		AnalyticsService.Report("Mazik - More Games");
 	
-		TextAsset t = (TextAsset)Resources.Load("test.txt");
 
 		// Reads the cached copy written by JSONService, not the bundled resource.
 		ParseJSON(JSONService.GetJSONFromResources(), (bool success) => {
@@ -70,7 +69,7 @@ public class MoreGames : MonoBehaviour {
 
     private void CreateItem(string url, string imageName){
         
-		var c = (GameObject)Instantiate (cell);
+		var c = Instantiate (cell);
 		// Parent is set before scale, so localScale is relative to the list container.
 		c.transform.parent = parent.transform;
 		c.transform.localPosition = Vector3.zero;

@@ -58,7 +58,7 @@ public class Notification : MonoBehaviour {
 	/// </summary>
 	public void ShowProgressBar(Action<bool> isShowing) {
 		StartCoroutine(ShowingProgressBar(isShown => {
-			isShowing((isShown == true) ? true : false);
+			isShowing(isShown);
 		}));
 	}
 	public void HideProgressBar() {
@@ -208,7 +208,7 @@ public class Notification : MonoBehaviour {
 	/// </summary>
 	public void ClosePopUp(Action<bool> done) {
 		StartCoroutine(ClosingPopUp(isClosed => {
-			done((isClosed == true) ? true : false);
+			done(isClosed);
 		}));
 	}
 	/// <summary>

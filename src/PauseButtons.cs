@@ -14,7 +14,7 @@ public class PauseButtons : MonoBehaviour
         // The sound flag is stored as 0 for off, any other value for on; a first run stores 1.
         if (PlayerPrefs.HasKey("isSound"))
         {
-            isSound = PlayerPrefs.GetInt("isSound") == 0 ? false : true;
+            isSound = PlayerPrefs.GetInt("isSound") != 0;
         }
         else
         {

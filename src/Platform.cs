@@ -327,8 +327,6 @@ public class Platform : MonoBehaviour
 
     public void ColorIt(bool isDoor, Color color)
     {
-        Color checkColor;
-        checkColor = Manage.levelColor;
         for (int i = 0; i < left.childCount; i++)
         {
             // The tint applies only when the level colour has non-zero alpha and the block is not

@@ -178,11 +178,9 @@ public class PlayerController : MonoBehaviour {
 	IEnumerator rotateBack;
 	IEnumerator rotateTo;
 	/// <summary>
-	/// Interpolates from this object's rotation even when go is another object; currentAngle is
-	/// unused.
+	/// Interpolates from this object's rotation even when go is another object.
 	/// </summary>
 	IEnumerator RotateTo (GameObject go, Vector3 angle, float aTime, bool reset=false) {
-		float currentAngle = go.transform.localEulerAngles.z;
 		Quaternion fromAngle = transform.rotation;
 		Quaternion toAngle = Quaternion.Euler (angle);
 		for (float t = 0.0f; t < 1.0f; t += Time.deltaTime / aTime) {
@@ -254,9 +252,6 @@ public class PlayerController : MonoBehaviour {
 			}
 		}
 	
-		Vector3 newPosition = Camera.main.WorldToViewportPoint (transform.position);
-		Vector3 mousePos = Camera.main.ScreenToWorldPoint (Input.mousePosition);
-
 		if (!GlobalData.isInTutorial) {
 			// Mouse taps only count between 60 and 500 pixels from the bottom of the screen; Space
 			// counts anywhere.
@@ -332,7 +327,6 @@ public class PlayerController : MonoBehaviour {
 			}	
 		}
 
-		Vector2 velocity = rb2d.velocity;
 		Vector2 newVelocity = new Vector2 (currSpeedX, 0);
 		// Climbing is purely vertical; a shorter trail time keeps the fast rise from leaving a
 		// long streak.

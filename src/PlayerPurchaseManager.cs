@@ -44,13 +44,12 @@ public class PlayerPurchaseManager : MonoBehaviour
                 if (lastPlayerKey == g.name)
                 {
                     PlayerInfo p = g.GetComponent<PlayerInfo>();
-                    PlayerInfo pInfo = g.GetComponent<PlayerInfo>();
-                    Manage.currSprite = pInfo.itemImage.GetComponent<Image>().sprite;
-                    Manage.bgColor = pInfo.bgColor;
+                    Manage.currSprite = p.itemImage.GetComponent<Image>().sprite;
+                    Manage.bgColor = p.bgColor;
                     Manage.bgColor.a = 1;
-                    Manage.levelColor = pInfo.levelColor;
+                    Manage.levelColor = p.levelColor;
                     Manage.levelColor.a = 1;
-                    Manage.barColor = pInfo.barColor;
+                    Manage.barColor = p.barColor;
                     Manage.barColor.a = 1;
                     SelectPlayer(p);
                     break;

@@ -39,7 +39,7 @@ public class SharedPreference : MonoBehaviour {
     /// </summary>
     public static bool GetBool(string key)
     {
-        return PlayerPrefs.GetInt(key) == 1 ? true : false;
+        return PlayerPrefs.GetInt(key) == 1;
     }
 
     /// <summary>

@@ -196,11 +196,11 @@ public class SocialService : MonoBehaviour {
 	/// sign in automatically.
 	/// </summary>
 	private static bool IsAlreadyLoggedIn() {
-		return (PlayerPrefs.GetInt(IS_LOGGED_IN) == 0) ? true : false;
+		return PlayerPrefs.GetInt(IS_LOGGED_IN) == 0;
 	}
 	
 	private static void SetLoginStatus(bool loggedIn) {
-		PlayerPrefs.SetInt(IS_LOGGED_IN, (loggedIn == true) ? 0 : 1);
+		PlayerPrefs.SetInt(IS_LOGGED_IN, loggedIn ? 0 : 1);
 	}
 
 	public void Share(string title, string message) {

@@ -32,7 +32,7 @@ public class SpikePooler : MonoBehaviour {
         list = new List<GameObject>();
         for (int i = 0; i < size; i++)
         {
-            GameObject instance = Instantiate(prefab) as GameObject;
+            GameObject instance = Instantiate(prefab);
             list.Add(instance);
             instance.name = "spike-" + i;
         }
@@ -52,7 +52,7 @@ public class SpikePooler : MonoBehaviour {
             ob.transform.localScale = spike.transform.localScale;
             return ob;
         }
-        GameObject temp = Instantiate(spike) as GameObject;
+        GameObject temp = Instantiate(spike);
         temp.name = "spike-" + counter;
         counter += 1;
         temp.transform.localScale = spike.transform.localScale;
