@@ -26,7 +26,7 @@ public class PlayerPurchaseManager : MonoBehaviour
 
             if (lastPlayerKey == string.Empty)
             {
-                PlayerPrefs.SetString(KEY_PLAYER, "char0");
+                PlayerPrefs.SetString(KEY_PLAYER, IStore.FIRST_CHARACTER);
             }
             GetLastSelectedPlayer();
         }

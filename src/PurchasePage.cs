@@ -15,7 +15,7 @@ public class PurchasePage : MonoBehaviour
     void Start()
     {
         players.Clear();
-        string selected = PlayerPrefs.GetString(PlayerPurchaseManager.KEY_PLAYER, "char0");
+        string selected = PlayerPrefs.GetString(PlayerPurchaseManager.KEY_PLAYER, IStore.FIRST_CHARACTER);
         foreach (PlayerInfo p in GetComponentsInChildren<PlayerInfo>(true))
         {
             players.Add(p.gameObject);

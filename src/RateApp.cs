@@ -10,7 +10,7 @@ public class RateApp : MonoBehaviour {
 	/// </summary>
 	public static bool CheckForReviewApp() {
 		if (PlayerPrefs.GetInt(REVIEW_KEY) == 0) {
-			if (PlayerPrefs.GetInt("stat_GamePlayed") >= 20) {
+			if (PlayerPrefs.GetInt(Stat.GAME_PLAYED) >= 20) {
 				isNeedToShow = true;
 				ShowReview();
 				return true;
