@@ -31,7 +31,7 @@ public class InfinteLevelManagerV2 : MonoBehaviour
     [SerializeField]
     private bool enableRandomLevel;
     bool firstLevelPicked;
-    private int twiceCalled;
+    private int swapCount;
     private void Awake()
     {
         if(Instance==null)
@@ -96,11 +96,11 @@ public class InfinteLevelManagerV2 : MonoBehaviour
         // Waiting until the end of the frame lets every LevelBlock and SingleBlock run Start
         // first, so row positions are already laid out before capture or fill.
         yield return new WaitForEndOfFrame();
-        int a = player.isMirror ? -1 : 1;
+        int flip = player.isMirror ? -1 : 1;
         if(!GlobalData.isInTutorial)
         {
-            levelBlock1.transform.localScale = new Vector3(1 * a, 1, 1);
-            levelBlock2.transform.localScale = new Vector3(1 * a, 1, 1);
+            levelBlock1.transform.localScale = new Vector3(1 * flip, 1, 1);
+            levelBlock2.transform.localScale = new Vector3(1 * flip, 1, 1);
         }
         else
         {
@@ -109,8 +109,8 @@ public class InfinteLevelManagerV2 : MonoBehaviour
             tLL.levelBlocksData.Add(GetNewData(tutoBlock1, null, player.isMirror));
             tLL.levelBlocksData.Add(GetNewData(tutoBlock2, null, player.isMirror));
 
-            tutoBlock1.transform.localScale = new Vector3(1 * a, 1, 1);
-            tutoBlock2.transform.localScale = new Vector3(1 * a, 1, 1);
+            tutoBlock1.transform.localScale = new Vector3(1 * flip, 1, 1);
+            tutoBlock2.transform.localScale = new Vector3(1 * flip, 1, 1);
         }
         
         // Stored layouts are applied only when not in level-test mode and not in the tutorial.
@@ -133,27 +133,27 @@ public class InfinteLevelManagerV2 : MonoBehaviour
         levelBlock1.GetComponent<LevelBlock>().Reset();
         levelBlock2.GetComponent<LevelBlock>().Reset();
         tempBlock.Reset();
-        int a = player.isMirror ? -1 : 1;
-        levelBlock1.transform.localScale = new Vector3(1 * a, 1, 1);
-        levelBlock2.transform.localScale = new Vector3(1 * a, 1, 1);
+        int flip = player.isMirror ? -1 : 1;
+        levelBlock1.transform.localScale = new Vector3(1 * flip, 1, 1);
+        levelBlock2.transform.localScale = new Vector3(1 * flip, 1, 1);
         PickALevel(levelBlock1.GetComponent<LevelBlock>(), lBDL, player.isMirror, levelBlock1.GetComponent<LevelBlock>().LevelIndex);
         PickALevel(levelBlock2.GetComponent<LevelBlock>(), lBDL, player.isMirror, levelBlock2.GetComponent<LevelBlock>().LevelIndex);
     }
     LevelBlockData GetNewData(Transform levelBlock,LevelBlockData lBD=null,bool isMirror = false)
     {
-        int a = isMirror ? -1 : 1;
+        int flip = isMirror ? -1 : 1;
         if (lBD == null)
             lBD = new LevelBlockData();
         // Mirroring is overridden here, so captured positions are always stored unflipped;
         // sections are mirrored through their localScale instead.
-        a = 1;
+        flip = 1;
         lBD.blocksData = new BlockData[8];
         // Assumes every section has exactly 8 child rows, each holding a SingleBlock, in the same
         // order as singleBlocks.
         for (int i = 0; i < 8; i++)
         {
             BlockData bD = new BlockData();
-            bD.position = Vector3.Scale( levelBlock.GetChild(i).GetComponent<SingleBlock>().platform.transform.localPosition,new Vector3 (a,1,1));
+            bD.position = Vector3.Scale( levelBlock.GetChild(i).GetComponent<SingleBlock>().platform.transform.localPosition,new Vector3 (flip,1,1));
             bD.isDoor = levelBlock.GetChild(i).GetComponent<SingleBlock>().isDoor;
             bD.isClosed = levelBlock.GetChild(i).GetComponent<SingleBlock>().isClosed;
             bD.left.leftPos = levelBlock.GetChild(i).GetComponent<SingleBlock>().platform.left.localPosition;
@@ -293,15 +293,15 @@ public class InfinteLevelManagerV2 : MonoBehaviour
         lb.door.localPosition = new Vector3(levelData.doorPos.x, levelData.doorPos.y, levelData.doorPos.z);
         if(lb.door.localPosition.x<0)
         {
-            Vector3 rightPosition = Camera.main.ScreenToWorldPoint(new Vector3(0, Screen.height * 0.5f, 0));
-            rightPosition.y = levelData.doorPos.y;
-            rightPosition.x += 0.5f;
+            Vector3 pos = Camera.main.ScreenToWorldPoint(new Vector3(0, Screen.height * 0.5f, 0));
+            pos.y = levelData.doorPos.y;
+            pos.x += 0.5f;
         }
         else
         {
-            Vector3 rightPosition = Camera.main.ScreenToWorldPoint(new Vector3(Screen.width, Screen.height * 0.5f, 0));
-            rightPosition.y = levelData.doorPos.y;
-            rightPosition.x -= 0.5f;
+            Vector3 pos = Camera.main.ScreenToWorldPoint(new Vector3(Screen.width, Screen.height * 0.5f, 0));
+            pos.y = levelData.doorPos.y;
+            pos.x -= 0.5f;
         }
         lb.door.gameObject.SetActive(true);
 
@@ -349,7 +349,7 @@ public class InfinteLevelManagerV2 : MonoBehaviour
                     float moveLevels = 0;
                     // Extra gap with tempBlock only after at least two swaps, about half the time
                     // (Random.Range(1, 20) returns 1 to 19, so 10 of 19 values pass).
-                    if (twiceCalled >= 2 && Random.Range(1, 20) > 10)
+                    if (swapCount >= 2 && Random.Range(1, 20) > 10)
                     {
                         moveLevels = 4;
                         tempBlock.entry1.gameObject.SetActive(true);
@@ -372,16 +372,16 @@ public class InfinteLevelManagerV2 : MonoBehaviour
 
                     // The mirror flag applies to the section being refilled, which after the swap
                     // is otherLevel.
-                    int a1 = isMirror ? -1 : 1;
-                    otherLevel.transform.localScale = new Vector3(1 * a1, 1, 1);
+                    int flip = isMirror ? -1 : 1;
+                    otherLevel.transform.localScale = new Vector3(1 * flip, 1, 1);
                     // Refill must follow the reposition and rescale so the new layout lands on the
                     // section already at the top.
                     PickALevel(otherLevel.GetComponent<LevelBlock>(), lBDL, isMirror);
-                    twiceCalled++;
+                    swapCount++;
                 }
                 else
                 {
-                    twiceCalled++;
+                    swapCount++;
                     bool isMirror = player.isMirror;
                     float moveLevels = 0;
                     if (Random.Range(1, 20) > 10)
@@ -400,8 +400,8 @@ public class InfinteLevelManagerV2 : MonoBehaviour
                     levelToSwap = levelBlock1;
                     otherLevel = levelBlock2;
 
-                    int a2 = isMirror ? -1 : 1;
-                    otherLevel.transform.localScale = new Vector3(1 * a2, 1, 1);
+                    int flip = isMirror ? -1 : 1;
+                    otherLevel.transform.localScale = new Vector3(1 * flip, 1, 1);
                     PickALevel(otherLevel.GetComponent<LevelBlock>(), lBDL, isMirror);
                 }
             }
@@ -416,8 +416,8 @@ public class InfinteLevelManagerV2 : MonoBehaviour
                     levelToSwap = tutoBlock2;
                     otherLevel = tutoBlock1;
 
-                    int a1 = isMirror ? -1 : 1;
-                    otherLevel.transform.localScale = new Vector3(1 * a1, 1, 1);
+                    int flip = isMirror ? -1 : 1;
+                    otherLevel.transform.localScale = new Vector3(1 * flip, 1, 1);
                     PickALevel(otherLevel.GetComponent<LevelBlock>(), tLL, isMirror);
 
                 }
@@ -430,8 +430,8 @@ public class InfinteLevelManagerV2 : MonoBehaviour
                     levelToSwap = tutoBlock1;
                     otherLevel = tutoBlock2;
 
-                    int a2 = isMirror ? -1 : 1;
-                    otherLevel.transform.localScale = new Vector3(1 * a2, 1, 1);
+                    int flip = isMirror ? -1 : 1;
+                    otherLevel.transform.localScale = new Vector3(1 * flip, 1, 1);
                     PickALevel(otherLevel.GetComponent<LevelBlock>(), tLL, isMirror);
 
                 }

@@ -340,13 +340,13 @@ public class LevelManager : MonoBehaviour {
         // also move the door to the other side.
         if (Random.Range(1, 20) < 6 && doorRand != currentPos)
         {
-            bool falseFlag = false;
+            bool keepDoor = false;
             if (Random.Range(1, 10) % 2==0)
             {
-                falseFlag = true;
+                keepDoor = true;
             }
 
-            StartCoroutine(CreateWrap(doorRand, falseFlag));
+            StartCoroutine(CreateWrap(doorRand, keepDoor));
         }
 
         // The player enters half a unit outside the right wall at the start row.
@@ -425,13 +425,13 @@ public class LevelManager : MonoBehaviour {
 
         if (Random.Range(1, 20) < 6 && doorRand != currentPos)
         {
-            bool falseFlag = false;
+            bool keepDoor = false;
             if (Random.Range(1, 10) % 2 == 0)
             {
-                falseFlag = true;
+                keepDoor = true;
             }
 
-            StartCoroutine(CreateWrap(doorRand, falseFlag));
+            StartCoroutine(CreateWrap(doorRand, keepDoor));
         }
 
         // Mirror of the right spawn: entry half a unit outside the left wall.
@@ -443,7 +443,7 @@ public class LevelManager : MonoBehaviour {
     /// <summary>
     /// direction -1 mirrors the door's x, moving it across to the opposite wall.
     /// </summary>
-    IEnumerator CreateWrap(int doorRand,bool falseFlag = false)
+    IEnumerator CreateWrap(int doorRand,bool keepDoor = false)
     {
         yield return new WaitForSeconds(0.7f);
 
@@ -451,7 +451,7 @@ public class LevelManager : MonoBehaviour {
 
         ToggleLeftRightCollision(doorRand);
 
-        if (!falseFlag) { door.transform.localPosition = new Vector3(door.transform.localPosition.x * direction, positions[doorRand].localPosition.y, 0f); }
+        if (!keepDoor) { door.transform.localPosition = new Vector3(door.transform.localPosition.x * direction, positions[doorRand].localPosition.y, 0f); }
 
         yield return null;
     }

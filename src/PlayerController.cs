@@ -59,17 +59,17 @@ public class PlayerController : MonoBehaviour {
 		if (GlobalData.isInTutorial) {
 			doNotDie = true;
 		}
-		// Random.Range with ints excludes the upper bound, so a is 1 or 2: an even chance of
+		// Random.Range with ints excludes the upper bound, so side is 1 or 2: an even chance of
 		// starting mirrored.
-		int a = Random.Range (1, 3);
+		int side = Random.Range (1, 3);
 
 		if (GlobalData.isInTutorial) {
-			a = 2;
+			side = 2;
 		}
 
 		// Mirroring flips the start x and the x scale together, so the sprite faces the direction
 		// of travel.
-		if (a == 1) {
+		if (side == 1) {
 			currSpeedX = speedX * -1;
 			isMirror = true;
 			transform.localPosition = Vector3.Scale (initPos, new Vector3 (-1, 1, 1));
@@ -111,8 +111,8 @@ public class PlayerController : MonoBehaviour {
 	void RevivePlayer () {
 		isDead = false;
 		rb2d.velocity = Vector2.zero;
-		int a = Random.Range (1, 3);
-		if (a == 1) {
+		int side = Random.Range (1, 3);
+		if (side == 1) {
 			currSpeedX = speedX * -1;
 			isMirror = true;
 			transform.localPosition = Vector3.Scale (initPos, new Vector3 (-1, 1, 1));
@@ -531,7 +531,7 @@ public class PlayerController : MonoBehaviour {
 	/// Slides a wall in from offset over delay seconds. It stays untagged while moving, so it
 	/// cannot kill the player, then turns into a Border.
 	/// </summary>
-	IEnumerator SideBlockAnimatin (GameObject col, float offset, float delay) {
+	IEnumerator SideBlockAnimation (GameObject col, float offset, float delay) {
 		Vector3 temp = col.transform.localPosition;
 		temp.x -= offset;
 		col.transform.localPosition = temp;
@@ -554,9 +554,9 @@ public class PlayerController : MonoBehaviour {
 				return;	
 			}
 			if (col.transform.localPosition.x < 0) {
-				StartCoroutine (SideBlockAnimatin (col.gameObject, 2, 0.2F));
+				StartCoroutine (SideBlockAnimation (col.gameObject, 2, 0.2F));
 			} else {
-				StartCoroutine (SideBlockAnimatin (col.gameObject, -2, 0.2F));
+				StartCoroutine (SideBlockAnimation (col.gameObject, -2, 0.2F));
 			}
 		}
 	}

@@ -7,14 +7,14 @@ public class SideBlocks : MonoBehaviour {
 	void Start () {
 		// Pins the left and right walls to the screen edges at the current camera, keeping their
 		// own y.
-		Vector3 newLeftPosition = Camera.main.ScreenToWorldPoint (new Vector3 (0, Screen.height * 0.5f, 0));
-		newLeftPosition.y = left.position.y;
-		left.position = newLeftPosition;
+		Vector3 newPosition = Camera.main.ScreenToWorldPoint (new Vector3 (0, Screen.height * 0.5f, 0));
+		newPosition.y = left.position.y;
+		left.position = newPosition;
 		left.localScale = new Vector3 (left.localScale.x, 0.363f, 1);
 
-		newLeftPosition = Camera.main.ScreenToWorldPoint (new Vector3 (Screen.width, Screen.height * 0.5f, 0));
-		newLeftPosition.y = right.position.y;
-		right.position = newLeftPosition;
+		newPosition = Camera.main.ScreenToWorldPoint (new Vector3 (Screen.width, Screen.height * 0.5f, 0));
+		newPosition.y = right.position.y;
+		right.position = newPosition;
 		right.localScale = new Vector3 (right.localScale.x, 0.363f, 1);
 
 		ColorIt ();

@@ -14,7 +14,7 @@ public class SocialService : MonoBehaviour {
 	/// Keyed by exact score values: an achievement unlocks only when the score lands exactly on 5,
 	/// 10, 25, 50, 100, 200 or 500.
 	/// </summary>
-	private Dictionary<int, string> ACHIEVEMENT_IDS_1 = new Dictionary<int, string>() {
+	private Dictionary<int, string> ACHIEVEMENT_IDS = new Dictionary<int, string>() {
 		{5, GameServices.ACHIEVEMENT_IDS_5},
 		{10, GameServices.ACHIEVEMENT_IDS_10},
 		{25, GameServices.ACHIEVEMENT_IDS_25},
@@ -49,8 +49,8 @@ public class SocialService : MonoBehaviour {
 	}
 
 	void ScoreIncreased() {
-		if (GlobalData.isInTutorial == false && ACHIEVEMENT_IDS_1.ContainsKey(ScoreManager.score)) {
-			UnlockAchievement(ACHIEVEMENT_IDS_1[ScoreManager.score]);
+		if (GlobalData.isInTutorial == false && ACHIEVEMENT_IDS.ContainsKey(ScoreManager.score)) {
+			UnlockAchievement(ACHIEVEMENT_IDS[ScoreManager.score]);
 		}
 	}
 
